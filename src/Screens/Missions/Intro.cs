@@ -1,0 +1,12 @@
+namespace SkyDiveGame.Screens.Missions
+{
+    /// <summary>
+    /// Holds no state or behaviour.
+    /// </summary>
+    class Intro
+    {
+        public Intro()
+        {
+        }
+    }
+}
