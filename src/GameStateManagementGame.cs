@@ -27,6 +27,15 @@ namespace SkyDiveGame
     /// </summary>
     public class GameStateManagementGame : Game
     {
+        // Submachine upgrade entries, in SubmachineUpgradeScreen's menu order.
+        public enum Submachine
+        {
+            CLIPCAPACITY,
+            FIRERATE,
+            DAMAGE,
+            RELOADRATE,
+        }
+
         // Resources for drawing.
         GraphicsDeviceManager graphics;
         /// <summary>

@@ -7,7 +7,6 @@ namespace SkyDiveGame
     using Microsoft.Xna.Framework.Graphics;
     using Microsoft.Xna.Framework.Input;
     using Microsoft.Xna.Framework.Media;
-    using Microsoft.Xna.Framework.Net;
     using Microsoft.Xna.Framework.Storage;    
 
     /// <summary>

@@ -122,24 +122,24 @@ namespace SkyDiveGame
             // damage, reload.
             switch (selectedEntry)
             {
-                case (uint)GameStateManagementGame.Submachine.CLIPCAPACITY:
+                case (int)GameStateManagementGame.Submachine.CLIPCAPACITY:
                     int temp = GameStateManagementGame.PlayerOneID.SubmachineClipCapacity + 1;
                     clipcapupdate += " = > " + temp + " (" + upgrade_cost + " XP)";
                     break;
 
-                case (uint)GameStateManagementGame.Submachine.FIRERATE:
+                case (int)GameStateManagementGame.Submachine.FIRERATE:
                     // Preview of the shown fire rate after one purchase, e.g. a stored 9.5 shows
                     // 0.5 now and 0.51 after.
                     float temp2 = 10.0f - GameStateManagementGame.PlayerOneID.SubmachineFireRate + 0.01f;
                     firerateupdate += " = > " + Math.Round(temp2, 2) + " (" + upgrade_cost + " XP)";
                     break;
 
-                case (uint)GameStateManagementGame.Submachine.DAMAGE:
+                case (int)GameStateManagementGame.Submachine.DAMAGE:
                     int temp3 = GameStateManagementGame.PlayerOneID.SubmachineDamage + 1;
                     damageupdate += " = > " + temp3 + " (" + upgrade_cost + " XP)";
                     break;
 
-                case (uint)GameStateManagementGame.Submachine.RELOADRATE:
+                case (int)GameStateManagementGame.Submachine.RELOADRATE:
                     float temp4 = GameStateManagementGame.PlayerOneID.SubmachineReloadRate - 0.01f;
                     reloadrateupdate += " = > " + Math.Round(temp4, 2) + " (" + upgrade_cost + " XP)";
                     break;

@@ -5,8 +5,6 @@ using Microsoft.Xna.Framework.Input;
 
 namespace SkyDiveGame
 {
-    delegate void TriggerDelegate();
-    delegate float TriggerFloatDelegate();
     delegate string StringDelegate();
 
     /// <summary>
