@@ -47,8 +47,8 @@ namespace SkyDiveGame
             int BriefingLength = 0;
             int MessageLength = 0;
 
-            // Only levels 1 to 9 have briefings; 10 and any other number leave the arrays null and
-            // add no text.
+            // Levels 1 to 10 have briefings; any other number leaves the arrays null and adds no
+            // text.
             switch(level)
             {
                 case 1:
@@ -127,7 +127,10 @@ namespace SkyDiveGame
                     break;
                 case 10:
                     {
-                        
+                        BriefingStrings = Mission10Briefing.BriefingStrings;
+                        MessageTypes = Mission10Briefing.MessageTypes;
+                        BriefingLength = BriefingStrings.Length;
+                        MessageLength = MessageTypes.Length;
                     }
                     break;
             }

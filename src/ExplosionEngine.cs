@@ -56,7 +56,7 @@ namespace SkyDiveGame
 
             explosionAnimation.Pause = false;
             
-            Explosion e = new Explosion(ref explosionAnimation, position, damage, radius, TTL);
+            Explosion e = new Explosion(ref explosionAnimation, position, radius, damage, TTL);
             explosionList.AddLast(e);
             // The same explosion goes into both lists. The damage list is kept until
             // ClearExplosionDamage is called, so damage is not applied again each frame.

@@ -824,10 +824,9 @@ namespace SkyDiveGame
                     objective.Update();
                 }
 
-                // endMissionTime is only decreased once the other checks pass. Because it
-                // subtracts the running total time rather than the frame time, the countdown
-                // speeds up.
-                if (cmp == objectivesRequiredForComplete && player.GetAltitude() == 0f && (endMissionTime -= time) < 0)
+                // endMissionTime is only decreased once the other checks pass, by the frame's
+                // milliseconds.
+                if (cmp == objectivesRequiredForComplete && player.GetAltitude() == 0f && (endMissionTime -= gameTime.ElapsedGameTime.Milliseconds) < 0)
                 {
                     SoundEngine.Clear();
                     player.AddExperience((int)((levelExperience * player.TotalHealth) / 100f));
@@ -1083,13 +1082,12 @@ namespace SkyDiveGame
 
             spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend, null, null, null, rippleEffect);
             // Layers move at (scale × factor) times the camera Y, so far layers shift less.
-            // bgTexture3 is offset by bgTexture2's height, so it needs bgTexture2 loaded.
             if (bgTexture1 != null)
                 spriteBatch.Draw(bgTexture1, new Vector2(0, (int)(pos.Y - bgTexture1.Height) * (scale * bgDifferential) + 100f), new Rectangle(0, 0, bgTexture1.Width, bgTexture1.Height), bgInfo1, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0.5f);
             if (bgTexture2 != null)
                 spriteBatch.Draw(bgTexture2, new Vector2(0, (int)(pos.Y - bgTexture2.Height) * (scale * bgSpeed2) + 50f), new Rectangle(0, 0, bgTexture2.Width, bgTexture2.Height), bgInfo2, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0.4f);
             if (bgTexture3 != null)
-                spriteBatch.Draw(bgTexture3, new Vector2(0, (int)(pos.Y - bgTexture2.Height) * (scale * bgSpeed3) + 25f), new Rectangle(0, 0, bgTexture3.Width, bgTexture3.Height), bgInfo3, 0f, Vector2.Zero, 
+                spriteBatch.Draw(bgTexture3, new Vector2(0, (int)(pos.Y - bgTexture3.Height) * (scale * bgSpeed3) + 25f), new Rectangle(0, 0, bgTexture3.Width, bgTexture3.Height), bgInfo3, 0f, Vector2.Zero, 
                     GameStateManagementGame.PlayerOneID.CurrentMission == 6 ? 2f : 1f, SpriteEffects.None, 0.3f);
             if (bgTexture4 != null)
                 spriteBatch.Draw(bgTexture4, new Vector2(0, (int)(pos.Y - bgTexture4.Height) * (scale * bgSpeed4) + 12.5f), new Rectangle(0, 0, bgTexture4.Width, bgTexture4.Height), bgInfo4, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0.2f);

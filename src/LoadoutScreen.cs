@@ -31,9 +31,7 @@ namespace SkyDiveGame
 
 		private void InitializeItems()
 		{
-			// The label starts from weapon id 1 rather than the player's gun slot; ScreenActive
-			// replaces it with the real weapon name.
-			weapons = new MenuEntry(GetWeaponName(1));
+			weapons = new MenuEntry(GetWeaponName(GameStateManagementGame.PlayerOneID.GunSlot));
 
 			item1 = new MenuEntry(GetItemName(GameStateManagementGame.PlayerOneID.SlotOne));
 			item2 = new MenuEntry(GetItemName(GameStateManagementGame.PlayerOneID.SlotTwo));

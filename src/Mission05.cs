@@ -118,7 +118,7 @@ namespace SkyDiveGame
             }
             
             // lastRemark keeps the check at 40 seconds from running more than once.
-            if(!lastRemark && time > 40000)
+            if(!lastRemark && TotalTime > 40000)
             {
                 lastRemark = true;
                 dialogueTimeQueue.Enqueue(40000); 

@@ -125,7 +125,7 @@ namespace SkyDiveGame
         void SaveBlue()
         {
             blueSaved = true;
-            objectiveBlue.SetComplete();
+            objectiveBlue.SetFailed();
 
             dialogueTimeQueue.Enqueue(0);
             dialogueTextQueue.Enqueue(new DialogueStruct("*radio* Way to be an individual.", TextModuleID.ActorOne));
@@ -134,12 +134,12 @@ namespace SkyDiveGame
         void KillBlue()
         {
             blueKilled = true;
-            objectiveBlue.SetFailed();
+            objectiveBlue.SetComplete();
 
             dialogueTimeQueue.Enqueue(0);
             // The two radio lines go out together: the first at once and the second 2000 after the
             // current time.
-            dialogueTimeQueue.Enqueue((int)time + 2000);
+            dialogueTimeQueue.Enqueue((int)TotalTime + 2000);
             dialogueTextQueue.Enqueue(new DialogueStruct("*radio* Think like a man of action", TextModuleID.ActorOne));
             dialogueTextQueue.Enqueue(new DialogueStruct("act like a man of thought.", TextModuleID.ActorOne));
         }

@@ -57,8 +57,8 @@ namespace SkyDiveGame
 
             // Second plane, tinted red so it can be told apart from the player's plane.
             enemyPlane = new Plane(new Vector2(-1000, -11800), 0, ref fullSpriteSheetTexture);
-            plane.Thrust = 0.05f;
-            plane.MaxSpeed = 6.4f;
+            enemyPlane.Thrust = 0.05f;
+            enemyPlane.MaxSpeed = 6.4f;
             enemyPlane.Color = Color.Red;
             env.Add(enemyPlane);
 

@@ -268,9 +268,9 @@ namespace SkyDiveGame
                 currentColor = baseColors[currentColorIndex];
                 nextColor = baseColors[(currentColorIndex + 1) % (baseColors.Length)];
             }
-            // The Lerp amount is meant to be 0..1, but colorInterp grows up to colorDelay seconds.
-            // The blend therefore saturates past the first second of each cycle.
-            customColor = Color.Lerp(currentColor, nextColor, colorInterp);
+            // colorInterp grows up to colorDelay seconds, so the Lerp amount runs 0..1 over the
+            // cycle.
+            customColor = Color.Lerp(currentColor, nextColor, colorInterp / colorDelay);
 
             // Loop as long as there are screens waiting to be updated.
             while (screensToUpdate.Count > 0)

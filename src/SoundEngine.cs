@@ -187,8 +187,7 @@ namespace SkyDiveGame
         }
 
         /// <summary>
-        /// The loop argument is not read; the song always repeats and loopSong is always set to
-        /// true.
+        /// The loop argument sets whether the song repeats.
         /// </summary>
         public static void PlaySong(SongID song, bool loop)
         {
@@ -201,9 +200,9 @@ namespace SkyDiveGame
 
             MediaPlayer.Volume = ((float)musicVolume * 0.1f);
             MediaPlayer.Play(currentSong);
-            MediaPlayer.IsRepeating = true;
+            MediaPlayer.IsRepeating = loop;
 
-            loopSong = true;
+            loopSong = loop;
         }
         /// <summary>
         /// Starts a song only if none has been chosen yet, so music that is already playing carries

@@ -108,9 +108,8 @@ namespace SkyDiveGame.Story
 
 			stencilStateTwo = new DepthStencilState();
 			stencilStateTwo.StencilEnable = true;
-			// Less with reference 1 passes only where 1 is less than the stored value. Stencil is
-			// cleared to 0 and the mask writes 1, so this test never passes over either area.
-			stencilStateTwo.StencilFunction = CompareFunction.Less;
+			// Equal with reference 1 passes only where the mask wrote 1 over the cleared 0.
+			stencilStateTwo.StencilFunction = CompareFunction.Equal;
 			stencilStateTwo.ReferenceStencil = 1;
 
 			sStencilState = SceneStencilState.None;
@@ -440,8 +439,8 @@ namespace SkyDiveGame.Story
 					spriteBatch.Begin(SpriteSortMode.Immediate, blendStateOne, null, stencilStateOne, null);
 					spriteBatch.Draw(blankTexture, sMask, Color.White);
 					spriteBatch.End();
-					// The frame is drawn with stencilStateTwo, which only passes where the stencil
-					// value is above 1.
+					// The frame is drawn with stencilStateTwo, which only passes where the mask
+					// wrote 1.
 					spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, stencilStateTwo, null);
 				}
 				else

@@ -75,6 +75,34 @@ namespace SkyDiveGame.Tests
             });
         }
 
+        /// <summary>
+        /// Runs the game's Update (no Draw) count times with frames of the given length, as a slow
+        /// machine would. Below a second, since the game reads the Milliseconds part.
+        /// </summary>
+        public void Step(int milliseconds, int count = 1)
+        {
+            Run(() =>
+            {
+                MethodInfo update = typeof(GameStateManagementGame).GetMethod("Update", BindingFlags.NonPublic | BindingFlags.Instance);
+                for (int i = 0; i < count; i++)
+                {
+                    clock += TimeSpan.FromMilliseconds(milliseconds);
+                    update.Invoke(Game, new object[] { new GameTime(clock, TimeSpan.FromMilliseconds(milliseconds)) });
+                }
+            });
+        }
+
+        TimeSpan clock;
+
+        /// <summary>
+        /// Player one signed in at the start screen, and the profile has loaded.
+        /// </summary>
+        public void SignIn()
+        {
+            Run(() => GameStateManagementGame.ControllingPlayerIndex = PlayerIndex.One);
+            FramesUntil(() => Screens.loaded);
+        }
+
         public void Frames(int count)
         {
             Run(() => { for (int i = 0; i < count; i++) Game.RunOneFrame(); });
@@ -118,6 +146,43 @@ namespace SkyDiveGame.Tests
             InputState input = new InputState();
             input.CurrentKeyboardStates[0] = new KeyboardState(key);
             return input;
+        }
+
+        public string SaveFile { get { return Path.Combine(StorageRoot, "Project Windstorm", "savegame.sav"); } }
+
+        /// <summary>
+        /// Reads a field of the program's own classes, private or protected, where no member
+        /// shows it.
+        /// </summary>
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)FieldInfo(owner.GetType(), name).GetValue(owner);
+        }
+
+        public static void SetField(object owner, string name, object value)
+        {
+            FieldInfo(owner.GetType(), name).SetValue(owner, value);
+        }
+
+        static FieldInfo FieldInfo(Type type, string name)
+        {
+            for (; type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
+                if (field != null)
+                    return field;
+            }
+            throw new MissingFieldException(name);
+        }
+
+        /// <summary>
+        /// The lines that a TextEngine panel shows now.
+        /// </summary>
+        internal static List<string> Lines(Text.TextModuleID module)
+        {
+            System.Collections.IList modules = (System.Collections.IList)FieldInfo(typeof(Text.TextEngine), "modules").GetValue(null);
+            System.Collections.IList lines = Field<System.Collections.IList>(modules[(int)module], "lines");
+            return lines.Cast<object>().Select(line => (string)line.GetType().GetProperty("Text").GetValue(line)).ToList();
         }
 
         public void Dispose()
