@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 
@@ -62,50 +63,42 @@ namespace SkyDiveGame
         }
 
         /// <summary>
-        /// Checks for a key newly pressed this frame. With a null controlling player every player
-        /// is read, and playerIndex reports the one who pressed it.
+        /// Checks for a key newly pressed this frame.
         /// </summary>
         bool IsNewKeyPress(Keys key, PlayerIndex? controllingPlayer, out PlayerIndex playerIndex)
         {
-            if (controllingPlayer.HasValue)
-            {
-                playerIndex = controllingPlayer.Value;
-
-                int i = (int)playerIndex;
-
-                return (CurrentKeyboardStates[i].IsKeyDown(key) &&
-                        LastKeyboardStates[i].IsKeyUp(key));
-            }
-
-            for (int i = 0; i < MaxInputs; i++)
-            {
-                if (IsNewKeyPress(key, (PlayerIndex)i, out playerIndex))
-                    return true;
-            }
-
-            playerIndex = PlayerIndex.One;
-            return false;
+            return IsNewPress(i => CurrentKeyboardStates[i].IsKeyDown(key) && LastKeyboardStates[i].IsKeyUp(key),
+                              controllingPlayer, out playerIndex);
         }
 
         /// <summary>
-        /// Checks for a gamepad button newly pressed this frame, read like IsNewKeyPress.
+        /// Checks for a gamepad button newly pressed this frame.
         /// </summary>
         bool IsNewButtonPress(Buttons button, PlayerIndex? controllingPlayer, out PlayerIndex playerIndex)
+        {
+            return IsNewPress(i => CurrentGamePadStates[i].IsButtonDown(button) && LastGamePadStates[i].IsButtonUp(button),
+                              controllingPlayer, out playerIndex);
+        }
+
+        /// <summary>
+        /// With a null controlling player every player is read, and playerIndex reports the one
+        /// who pressed.
+        /// </summary>
+        bool IsNewPress(Func<int, bool> newlyPressed, PlayerIndex? controllingPlayer, out PlayerIndex playerIndex)
         {
             if (controllingPlayer.HasValue)
             {
                 playerIndex = controllingPlayer.Value;
-
-                int i = (int)playerIndex;
-
-                return (CurrentGamePadStates[i].IsButtonDown(button) &&
-                        LastGamePadStates[i].IsButtonUp(button));
+                return newlyPressed((int)playerIndex);
             }
 
             for (int i = 0; i < MaxInputs; i++)
             {
-                if (IsNewButtonPress(button, (PlayerIndex)i, out playerIndex))
+                if (newlyPressed(i))
+                {
+                    playerIndex = (PlayerIndex)i;
                     return true;
+                }
             }
 
             playerIndex = PlayerIndex.One;

@@ -75,18 +75,25 @@ namespace SkyDiveGame.Tests
         }
 
         [Fact]
-        public void FailedObjectiveOpensTheFailedMenuAfterFiveSeconds()
+        public void FailedObjectiveOrZeroHealthOpensTheFailedMenuAfterFiveSeconds()
         {
-            Mission05 mission = Start(new Mission05());
-            List<Objective> objectives = GameFixture.Field<List<Objective>>(mission, "objectives");
-            StepUntil(() => objectives.Count == 1 && objectives[0].IsFailed());
+            foreach (bool byHealth in new[] { false, true })
+            {
+                Mission05 mission = Start(new Mission05());
+                List<Objective> objectives = GameFixture.Field<List<Objective>>(mission, "objectives");
+                StepUntil(() => objectives.Count == 1);
+                if (byHealth)
+                    game.Run(() => GameFixture.Field<Player>(mission, "player").BaseHealth = 0);
+                else
+                    StepUntil(() => objectives[0].IsFailed());
 
-            game.Step(999, 5);
-            Assert.False(Shows<FailedMenuScreen>());
-            game.Step(999);
-            Assert.True(Shows<FailedMenuScreen>());
-            game.Step(16, 3);
-            Assert.True(File.Exists(game.SaveFile));
+                game.Step(999, 5);
+                Assert.False(Shows<FailedMenuScreen>());
+                game.Step(999);
+                Assert.True(Shows<FailedMenuScreen>());
+                game.Step(16, 3);
+                Assert.True(File.Exists(game.SaveFile));
+            }
         }
 
         [Fact]
