@@ -50,10 +50,11 @@ namespace Microsoft.Xna.Framework.GamerServices
         public PlayerIndex PlayerIndex { get { return playerIndex; } }
     }
 
+    /// <summary>
+    /// Caught by src/ around Guide calls; the stand-in has no overlay, so it is never thrown.
+    /// </summary>
     public class GuideAlreadyVisibleException : Exception
     {
-        public GuideAlreadyVisibleException() { }
-        public GuideAlreadyVisibleException(string message) : base(message) { }
     }
 
     public static class Guide
