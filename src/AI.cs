@@ -133,7 +133,7 @@ namespace SkyDiveGame
                         break;
                 }
             }
-            else
+            else if (actionState != AIAction.Inactive && actionState != AIAction.Unconscious)
                 actionState = AIAction.Idle;
 
             // This runs on the same frame a target was dropped, so losing a target can lead

@@ -59,10 +59,21 @@ namespace SkyDiveGame
         {
             switch (fallState)
             {
+                // Each state replaces the flags with its own preset.
                 case Paratrooper.FallingState.Diving:
-                    // Only Diving adds a preset here, and it ORs into the existing flags without
-                    // clearing them. Other states change nothing.
-                    actionSet |= diveSet;
+                    actionSet = diveSet;
+                    break;
+                case Paratrooper.FallingState.Freefall:
+                    actionSet = freefallSet;
+                    break;
+                case Paratrooper.FallingState.FreefallExtra:
+                    actionSet = freefallExtraSet;
+                    break;
+                case Paratrooper.FallingState.Parachute:
+                    actionSet = parachuteSet;
+                    break;
+                case Paratrooper.FallingState.ParachuteExtra:
+                    actionSet = parachuteExtraSet;
                     break;
                 default:
                     break;

@@ -1,3 +1,4 @@
+using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 
@@ -66,9 +67,9 @@ namespace SkyDiveGame
                     {// Listener moving away from  sound source
                         listenerSpeed = -listenerVelocity.Length();
                     }
-                    // The Doppler ratio is added to the base pitch and then clamped. Example: both
-                    // at rest gives a ratio of 1, so a base of 0 becomes 1.
-                    pitch = MathHelper.Clamp(pitch + ((speedOfSound + listenerSpeed) / (speedOfSound + emitterSpeed)), -1f, 1f);
+                    // Pitch is in octaves, so the Doppler ratio shifts it by log2(ratio) and is
+                    // then clamped. Example: both at rest gives a ratio of 1, so the base is kept.
+                    pitch = MathHelper.Clamp(pitch + (float)Math.Log((speedOfSound + listenerSpeed) / (speedOfSound + emitterSpeed), 2), -1f, 1f);
                     played = true;
                     instance.Volume = MathHelper.Clamp(volume, 0f, 1f);
                     instance.Pan = MathHelper.Clamp((position.X - listenerPosition.X) / GameplayScreen.ScreenWidth, -1f, 1f);
@@ -90,6 +91,8 @@ namespace SkyDiveGame
                 if (instance.State == SoundState.Stopped)
                     remove = true;
             }
+            if (remove)
+                instance.Dispose();
             return remove;
         }
 

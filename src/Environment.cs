@@ -173,13 +173,12 @@ namespace SkyDiveGame
 
                 Vector2 bulletFirePosition = bullet.Position;
                 // Quick rejection: a character is only tested if it lies nearer to the segment
-                // midpoint than half the segment length, i.e. within a circle whose diameter is
-                // the segment.
+                // midpoint than half the segment length plus the hit radius of 100.
                 Vector2 bulletDirectionPosition = bulletFirePosition + bullet.Velocity;
                 Vector2 bulletMidPosition = (bulletFirePosition + bulletDirectionPosition) * 0.5f;
 
-                float bulletDistance;
-                Vector2.DistanceSquared(ref bulletFirePosition, ref bulletMidPosition, out bulletDistance);
+                float bulletDistance = Vector2.Distance(bulletFirePosition, bulletMidPosition) + 100;
+                bulletDistance *= bulletDistance;
 
                 // Go through all the characters except your own
                 for (int characterIndex = 0; characterIndex < characterCount; characterIndex++)

@@ -99,7 +99,7 @@ namespace SkyDiveGame {
             // Armour is subtracted first, and the boost absorbs what remains before base health
             // does. For example, damage 10, armour 2 and boost 3 leave the boost at 0 and take 5
             // from health.
-            float effectDamage = damage - armor;
+            float effectDamage = Math.Max(damage - armor, 0);
 
             if (effectDamage > healthBoost) {
                 effectDamage -= healthBoost;
@@ -133,7 +133,7 @@ namespace SkyDiveGame {
 
         public Vector2 Velocity {
             get { return velocity; }
-            set {if (velocity.X < 0) velocity.X = Math.Max(value.X, -MaxSpeed); 
+            set {if (value.X < 0) velocity.X = Math.Max(value.X, -MaxSpeed); 
                  else                velocity.X = Math.Min(value.X,MaxSpeed); 
                  if (velocity.Y < 0) velocity.Y = Math.Max(value.Y, -terminalVelocity); 
                  else                velocity.Y = Math.Min(value.Y, terminalVelocity);
@@ -271,7 +271,7 @@ namespace SkyDiveGame {
 
             mass += m2;
             velocity.Y = pTotal / mass;
-            attachedOffset = fallingObject.Position - position;
+            fallingObject.attachedOffset = fallingObject.Position - position;
             
             attachedObjects.Add(fallingObject);
 
@@ -284,6 +284,7 @@ namespace SkyDiveGame {
                 fo.velocity = velocity;
                 fo.attached = false;
             }
+            attachedObjects.Clear();
         }
 
         /// <summary>

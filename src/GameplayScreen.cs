@@ -641,6 +641,7 @@ namespace SkyDiveGame
             diffuseRT.Dispose();
             lightRT.Dispose();
             finalRT.Dispose();
+            manualResetEvent.Dispose();
         }
 
         /// <summary>
@@ -761,9 +762,8 @@ namespace SkyDiveGame
             // screen under the pause menu. The real flag still drives the fade and Paused below.
             base.Update(gameTime, otherScreenHasFocus, false);
 
-            // Uses only the Milliseconds component of the frame time, so any whole seconds in one
-            // frame are dropped.
-            immediateTime = (float)gameTime.ElapsedGameTime.Milliseconds / 1000f;
+            // Uses the whole milliseconds of the frame time, whole seconds included.
+            immediateTime = (float)(int)gameTime.ElapsedGameTime.TotalMilliseconds / 1000f;
 
             // Gradually fade in or out depending on whether we are covered by the pause screen.
             if (coveredByOtherScreen)
@@ -780,7 +780,7 @@ namespace SkyDiveGame
 
             if (IsActive)
             {
-                TotalTime += gameTime.ElapsedGameTime.Milliseconds;
+                TotalTime += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
                 if (player != null && player.TotalHealth == 0f)
                 {
@@ -826,7 +826,7 @@ namespace SkyDiveGame
 
                 // endMissionTime is only decreased once the other checks pass, by the frame's
                 // milliseconds.
-                if (cmp == objectivesRequiredForComplete && player.GetAltitude() == 0f && (endMissionTime -= gameTime.ElapsedGameTime.Milliseconds) < 0)
+                if (cmp == objectivesRequiredForComplete && player.GetAltitude() == 0f && (endMissionTime -= (int)gameTime.ElapsedGameTime.TotalMilliseconds) < 0)
                 {
                     SoundEngine.Clear();
                     player.AddExperience((int)((levelExperience * player.TotalHealth) / 100f));

@@ -221,16 +221,17 @@ namespace SkyDiveGame
                     break;
                 case CustomGuage.GForce:
 
-                    // Shows one decimal place. The rounding can carry into the whole number: g =
-                    // 1.96 gives n = 1, and 9.6 rounds to 10, so the display becomes "2.0 g".
+                    // Shows one decimal place. The rounding can carry into the whole number, away
+                    // from zero: g = 1.96 gives n = 1, and 9.6 rounds to 10, so the display becomes
+                    // "2.0 g". The sign is written apart, as n is 0 for -1 < g < 0.
                     float g = trooper.Acceleration.Y / Environment.trueGravity;
                     int n = (int)g;
                     int a = Math.Abs( (int)Math.Round( (double)( ( g - n ) * 10 ) ) );
                     if ( a == 10 ) {
-                        n++;
+                        n += Math.Sign( g );
                         a = 0;
                     }
-                    s = "G-Force: " + n + "." + a + " g";
+                    s = "G-Force: " + ( g < 0 ? "-" : "" ) + Math.Abs( n ) + "." + a + " g";
 
                     break;
                 case CustomGuage.Timer:

@@ -11,7 +11,7 @@ namespace SkyDiveGame
             pitch = MathHelper.Clamp(pitch, -1.0f, 1.0f);
 
             //Play the sound effect, and pray!
-            soundEffect.Play();
+            soundEffect.Play(volume, pitch, 0f);
         }
     }
 }

@@ -71,8 +71,9 @@ namespace SkyDiveGame
             this.velocity = velocity;
             acceleration = Vector2.Zero;
 
-            // With direction.X equal to 0 this divides by zero; Atan of ±infinity gives ±π/2.
-            angle = (float)Math.Atan(direction.Y / direction.X);
+            // The same (sin, cos) convention as DirectionFromAngle, so the first turn starts from
+            // the launch heading.
+            angle = (float)Math.Atan2(direction.X, direction.Y);
             if (launched)
                 state = MissileState.Launched;
             else
@@ -207,20 +208,19 @@ namespace SkyDiveGame
                 // Accurate mode makes smaller corrections inside the wider dead zone.
                 if (cross > accDeadZone)
                 {
-                    angle -= turnSpeed * time;
+                    angle -= fineTurnSpeed * time;
                     DirectionFromAngle();
                 }
                 else if (cross < -accDeadZone)
                 {
-                    angle += turnSpeed * time;
+                    angle += fineTurnSpeed * time;
                     DirectionFromAngle();
                 }
             }
         }
 
         /// <summary>
-        /// Direction is rebuilt as (sin, cos), which is a different convention from the Atan(Y/X)
-        /// used in the constructor.
+        /// Direction is rebuilt as (sin, cos), the convention the constructor's angle uses.
         /// </summary>
         private void DirectionFromAngle()
         {

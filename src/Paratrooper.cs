@@ -324,11 +324,11 @@ namespace SkyDiveGame
                 forceFieldTTL = Math.Max(0, forceFieldTTL - time);
             }
 
-            // This is computed before acceleration is doubled on the ground, so the doubling only
-            // affects the next frame.
+            // This is computed before vertical acceleration is doubled on the ground, so the
+            // doubling only affects the next frame.
             float gForce = acceleration.Y / Environment.trueGravity;
             if (position.Y == 0)
-                acceleration *= 2.0f;
+                acceleration.Y *= 2.0f;
 
             float veracity = Math.Abs(gForce);
             if (veracity > 40f)
@@ -448,7 +448,7 @@ namespace SkyDiveGame
 
             float gForce = acceleration.Y / Environment.trueGravity;
             if (position.Y == 0)
-                acceleration *= 2.0f;
+                acceleration.Y *= 2.0f;
 
             float veracity = Math.Abs(gForce);
             if (veracity > 40f)

@@ -142,15 +142,14 @@ namespace SkyDiveGame
 
         private void Recycle(ref Particle particle)
         {
-            // When the camera moves in +X, adding width before the modulo keeps a negative x
-            // positive. For example, x=-6 with width 1920 gives 1914 % 1920 = 1914, then +5 =
-            // 1919. When the camera moves in -X or not at all, x=1926 becomes 6-5 = 1. Negative x
-            // with that sign gives a negative remainder.
+            // Adding width before the modulo keeps a negative x positive. For example, x=-6 with
+            // width 1920 gives 1914 % 1920 = 1914, then +5 = 1919 when the camera moves in +X, or
+            // -5 = 1909 otherwise. When the camera moves in -X or not at all, x=1926 becomes 6-5 = 1.
             particle.Position =
                 new Vector2(
-                (particle.Position.X + (referenceMotion.X > 0 ? width : 0)) % width +
+                (particle.Position.X + width) % width +
                 (referenceMotion.X > 0 ? bias : -bias),
-                (particle.Position.Y + (referenceMotion.Y > 0 ? height : 0)) % height +
+                (particle.Position.Y + height) % height +
                 (referenceMotion.Y > 0 ? bias : -bias));
         }
 

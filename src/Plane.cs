@@ -51,7 +51,8 @@ namespace SkyDiveGame {
                 crashing = false;
                 thrust = 0;
                 // Stop(true) cuts the engine sound immediately instead of letting it finish.
-                soundInstance.Stop(true);
+                if (soundInstance != null)
+                    soundInstance.Stop(true);
                 ExplosionEngine.Add(position, ExplosionType.Large);
             }
 

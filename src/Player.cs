@@ -264,7 +264,10 @@ namespace SkyDiveGame
                         control.Aim(out reticle);
 
                         if (fireArm.Fire(this.position, this.velocity, reticle))
+                        {
+                            bulletShots++;
                             vibe.AddTemp(new Vector2(0.2f, 0.7f));
+                        }
                     }
 
                     if (control.IsReload())

@@ -45,9 +45,8 @@ namespace SkyDiveGame
 
         public Trigger(TriggerDelegate DelegateAction, Game game, float distance, ref T traveler) : base(game)
         {
-            // The distance is stored squared so it can be compared with DistanceSquared without
-            // taking a square root.
-            distanceTraveled = distance * distance;
+            // The distance left to travel; each update takes off the step since the last one.
+            distanceTraveled = distance;
             this.traveler = traveler;
             lastPosition = traveler.Position;
             triggerType = TriggerType.Distance;            
@@ -59,8 +58,8 @@ namespace SkyDiveGame
         public Trigger(TriggerDelegate DelegateAction, Game game, Vector2 waypoint, float tolerance, ref T traveler) : base(game)
         {
             this.waypoint = waypoint;
-            // The tolerance is squared for the same reason, so the circle test can use
-            // DistanceSquared directly.
+            // The tolerance is squared so the circle test can use DistanceSquared without taking
+            // a square root.
             value = tolerance * tolerance;
             this.traveler = traveler;
             triggerType = TriggerType.WaypointCircle;            
@@ -120,16 +119,16 @@ namespace SkyDiveGame
             switch (triggerType)
             {
                 case TriggerType.Timer:
-                    // The time is in milliseconds, taken from the whole-millisecond part of the
-                    // frame time.
-                    if ((timeElapse -= gameTime.ElapsedGameTime.Milliseconds) <= 0) complete = true;                                            
+                    // The time is in milliseconds, taken from the whole milliseconds of the frame
+                    // time.
+                    if ((timeElapse -= (int)gameTime.ElapsedGameTime.TotalMilliseconds) <= 0) complete = true;                                            
                     break;
                 case TriggerType.Distance:
                     Vector2 position = traveler.Position;
                     float result;
-                    // lastPosition is set only once, in the constructor, so each frame subtracts
-                    // the squared distance from the start point, not from the previous frame.
-                    Vector2.DistanceSquared(ref lastPosition, ref position, out result);
+                    // Each frame subtracts the distance from the previous frame's position.
+                    Vector2.Distance(ref lastPosition, ref position, out result);
+                    lastPosition = position;
                     if ((distanceTraveled -= result) <= 0) complete = true;                    
                     break;
                 case TriggerType.WaypointCircle:

@@ -57,9 +57,11 @@ namespace SkyDiveGame
         //add an ite,
         public void Add(Carryable item)
         {
-            // When the loadout is full, a new item is dropped silently. This includes a gun and
-            // extra ammo.
-            if (load.Count >= maxItems)
+            // When the loadout is full, a new item is dropped silently, unless it replaces the
+            // gun or restocks it as extra ammo, which does not grow the list.
+            bool restocksGun = load.Count > 0 && load[0].CarryType == CarryType.Firearm &&
+                (item.CarryType == CarryType.Firearm || ((Item)item).ItemID == ItemId.extraAmmo);
+            if (load.Count >= maxItems && !restocksGun)
                 return;
             else
             {

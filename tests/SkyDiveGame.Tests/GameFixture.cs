@@ -77,7 +77,7 @@ namespace SkyDiveGame.Tests
 
         /// <summary>
         /// Runs the game's Update (no Draw) count times with frames of the given length, as a slow
-        /// machine would. Below a second, since the game reads the Milliseconds part.
+        /// machine would.
         /// </summary>
         public void Step(int milliseconds, int count = 1)
         {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -156,6 +157,118 @@ namespace SkyDiveGame.Tests
 
             Assert.Equal(100f, explosions.Last.Value.Damage);
             Assert.Equal(30f, explosions.Last.Value.Radius);
+        }
+
+        Texture2D Sheet()
+        {
+            return game.Run(() => { Texture2D sheet; game.Screens.GetSpriteSheet(out sheet); return sheet; });
+        }
+
+        [Fact]
+        public void PlayerShotsAndHitsWithinTheHitRadiusOfTheBulletsPathAreCounted()
+        {
+            Mission01 mission = Start(new Mission01());
+            game.Run(() =>
+            {
+                Player player = GameFixture.Field<Player>(mission, "player");
+                ControlState control = GameFixture.Field<ControlState>(player, "control");
+                GameFixture.SetField(control, "gamepadState", new GamePadState(Vector2.Zero, Vector2.Zero, 0f, 1f, new Buttons[0]));
+                GameFixture.SetField(control, "lastGamepadState", new GamePadState());
+                GameFixture.SetField(player, "timeSinceLastUse", 10f);
+                GameFixture.SetField(GameFixture.Field<Gun>(player, "fireArm"), "timeSinceLastShot", 10f);
+                GameFixture.SetField(GameFixture.Field<Gun>(player, "fireArm"), "timeSinceLastReload", 10f);
+                player.Update(0.016f);
+                Assert.Equal(1f, player.BulletShots());
+
+                // The bullet's step from -50 to 50 passes 60 from the target, inside its radius of 100.
+                ContentManager content = GameFixture.Field<ContentManager>(mission, "content");
+                Texture2D sheet = Sheet(), forceField = GameFixture.Field<Texture2D>(mission, "forceFieldTexture");
+                Paratrooper target = new Paratrooper(ref content, new Vector2(100000, -5000), Vector2.Zero, 90f, ref sheet, ref forceField);
+                Environment env = GameFixture.Field<Environment>(mission, "env");
+                env.Add(target);
+                BulletEngine bullets = GameFixture.Field<BulletEngine>(mission, "bulletEngine");
+                bullets.Clear();
+                BulletEngine.PlayerAdd(new Vector2(99950, -4940), new Vector2(100, 0), player.IDNumber);
+                env.CollisionDetection(ref bullets, ref player);
+                Assert.Equal(90f, target.TotalHealth);
+                Assert.Equal(1f, player.BulletHits());
+            });
+        }
+
+        [Fact]
+        public void UnconsciousAiStaysDownWithoutATarget()
+        {
+            Mission01 mission = Start(new Mission01());
+            game.Run(() =>
+            {
+                ContentManager content = GameFixture.Field<ContentManager>(mission, "content");
+                Texture2D sheet = Sheet(), forceField = GameFixture.Field<Texture2D>(mission, "forceFieldTexture");
+                Paratrooper trooper = new Paratrooper(ref content, new Vector2(0, -5000), Vector2.Zero, 90f, ref sheet, ref forceField);
+                trooper.ActionAI = AI.AIAction.Unconscious;
+                trooper.Update(0.016f);
+                Assert.Equal(AI.AIAction.Unconscious, trooper.ActionAI);
+            });
+        }
+
+        [Fact]
+        public void AttachedObjectKeepsItsOffsetUntilDetached()
+        {
+            Texture2D sheet = Sheet();
+            FallingObject parent = new FallingObject(new Vector2(0, -1000), Environment.gravity, 1f, ref sheet);
+            FallingObject child = new FallingObject(new Vector2(30, -1000), Environment.gravity, 1f, ref sheet);
+            parent.Attach(ref child);
+            parent.Update(0.016f);
+            Assert.Equal(30f, child.Position.X - parent.Position.X, 3);
+
+            parent.DetachAll();
+            parent.DetachAll();
+            Vector2 detached = child.Position;
+            parent.Update(0.016f);
+            Assert.Equal(detached, child.Position);
+            Assert.Equal(1f, parent.Mass);
+        }
+
+        [Fact]
+        public void SeekingMissileTurnsFromItsLaunchHeading()
+        {
+            Texture2D sheet = Sheet();
+            FallingObject target = new FallingObject(new Vector2(1000, -30000), 0f, 1f, ref sheet);
+            Missile missile = new Missile(new Vector2(0, -10000), Vector2.Zero, -Vector2.UnitY, true);
+            missile.SetTarget(ref target);
+            missile.Update(0.016f);
+            Vector2 direction = GameFixture.Field<Vector2>(missile, "direction");
+            Assert.True(direction.Y < -0.99f && direction.X > 0, direction.ToString());
+        }
+
+        [Fact]
+        public void ParticleBlownPastTheLeftEdgeComesBackOnScreen()
+        {
+            Texture2D sheet = Sheet();
+            Random random = new Random(1);
+            ParticleEngine particles = new ParticleEngine(1, 100, 100, ref random, ref sheet);
+            Particle particle = GameFixture.Field<List<Particle>>(particles, "particles")[0];
+            particle.Position = new Vector2(-6, 50);
+            particles.Update(ref random, Vector2.Zero);
+            Assert.InRange(particle.Position.X, -5f, 105f);
+        }
+
+        [Fact]
+        public void DistanceTriggerFiresOnceItsDistanceIsTravelled()
+        {
+            Start(new Mission01());
+            Texture2D sheet = Sheet();
+            FallingObject traveler = new FallingObject(Vector2.Zero, 0f, 1f, ref sheet);
+            bool fired = false;
+            game.Run(() => new Trigger<FallingObject>(() => fired = true, game.Game, 100f, ref traveler));
+            for (int i = 0; i < 9; i++)
+            {
+                traveler.Position += new Vector2(10, 0);
+                game.Step(16);
+            }
+            Assert.False(fired);
+            traveler.Position += new Vector2(15, 0);
+            game.Step(16);
+            Assert.True(fired);
         }
 
         [Fact]
