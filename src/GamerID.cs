@@ -274,6 +274,8 @@ namespace SkyDiveGame {
         /// </summary>
         public void Save(StorageDevice device)
         {
+            StorageContainer container = null;
+            Stream stream = null;
             try
             {
                 // Open a storage container
@@ -281,7 +283,7 @@ namespace SkyDiveGame {
                 // Blocks the calling thread until the container has opened.
                 result.AsyncWaitHandle.WaitOne();
 
-                StorageContainer container = device.EndOpenContainer(result);
+                container = device.EndOpenContainer(result);
                 result.AsyncWaitHandle.Close();
 
                 string filename = "savegame.sav";
@@ -292,7 +294,7 @@ namespace SkyDiveGame {
                 container.DeleteFile(filename);
                 
                 // Open the file, creating it if necessary
-                Stream stream = container.CreateFile(filename);
+                stream = container.CreateFile(filename);
 
                 // Convert the object to XML data and put it in the stream
                 XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
@@ -356,7 +358,11 @@ namespace SkyDiveGame {
             }
             catch (Exception)
             {
-
+                // The file and container are released, so later saves and loads can open them.
+                if (stream != null)
+                    stream.Close();
+                if (container != null)
+                    container.Dispose();
             }
         }
         /// <summary>
@@ -380,9 +386,9 @@ namespace SkyDiveGame {
             LoadComplete = true;
         }
         /// <summary>
-        /// Reads savegame.sav from the same container that Save writes. With no file, the container
-        /// is disposed and every field keeps its current value. Unlike Save, exceptions from
-        /// opening or deserializing reach the caller.
+        /// Reads savegame.sav from the same container that Save writes. With no file, or one that
+        /// does not deserialize, every field keeps its current value. Unlike Save, exceptions from
+        /// opening reach the caller.
         /// </summary>
         public void Load(StorageDevice device)
         {
@@ -408,7 +414,17 @@ namespace SkyDiveGame {
                 // Read the data from the file.
                 XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
                 // Nothing is copied into this object until the existed check below passes.
-                SaveGameData data = (SaveGameData)serializer.Deserialize(stream);
+                SaveGameData data;
+                try
+                {
+                    data = (SaveGameData)serializer.Deserialize(stream);
+                }
+                catch (InvalidOperationException)
+                {
+                    // A corrupt or cut-short save reads as one never written, so the file and
+                    // container are still closed below and the next save replaces it.
+                    data = new SaveGameData();
+                }
 
                 // Make sure the save was already created
                 if (data.existed == true)

@@ -45,6 +45,7 @@ namespace SkyDiveGame
                                                             BriefingMessages.TipSubText,
                                                             BriefingMessages.TipSubText,
                                                             BriefingMessages.TipSubText,
+                                                            BriefingMessages.TipSubText,
                                                             BriefingMessages.TipSubText};
 
     }

@@ -181,11 +181,13 @@ namespace SkyDiveGame
                 {
                     if (thislight.State == Spotlight.SpotLightStatus.Tracking)
                     {
-                        // Any single spotlight in Tracking state fails the objective.
+                        // Any single spotlight in Tracking state fails the objective; the first
+                        // one found is enough, so the line is said once.
                         avoidDetectObjective.SetConditionalFail();
 
                         dialogueTimeQueue.Enqueue(0);
                         dialogueTextQueue.Enqueue(new DialogueStruct("Well that was awful.", TextModuleID.ActorOne));
+                        break;
                     }
                 }
             }

@@ -6,8 +6,8 @@ namespace SkyDiveGame
     class UpgradeScreen : MenuScreen
     {
         /// <summary>
-        /// With -1 no entry matches on the first update, but this value is never updated, so the
-        /// text is cleared every frame while selectedEntry stays valid.
+        /// With -1 no entry matches on the first update, so the text is cleared then and each time
+        /// the selection changes.
         /// </summary>
         int lastSelected = -1;
 
@@ -59,6 +59,7 @@ namespace SkyDiveGame
             if (selectedEntry != lastSelected)
             {
                 MenuText.Clear();
+                lastSelected = selectedEntry;
             }            
 
             base.Update(gameTime, otherScreenHasFocus,coveredByOtherScreen);

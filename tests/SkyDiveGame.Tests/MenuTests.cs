@@ -103,6 +103,8 @@ namespace SkyDiveGame.Tests
                     GameScreen top = game.Top;
                     Assert.IsType<BriefingScreen>(top);
                     Assert.Equal(briefing.Value, GameFixture.Field<List<MenuEntry>>(top, "menuText").Select(line => line.Text));
+                    if (briefing.Key == "Mission 01")
+                        Assert.Equal(BriefingColors.MessageColor(BriefingMessages.TipSubText), GameFixture.Field<List<MenuEntry>>(top, "menuText").Last().DefaultColor);
                     game.Run(() => game.Screens.RemoveScreen(top));
                 }
             }

@@ -53,6 +53,15 @@ namespace SkyDiveGame.Tests
 
                 Assert.True(fresh.LoadingComplete);
                 Assert.Equal(new[] { 0, 7, 0, -1, 90 }, new[] { fresh.XP, fresh.MusicVolume, fresh.GunSlot, fresh.SlotOne, fresh.RifleDamage });
+
+                // A save cut short reads as none, and the next save replaces it.
+                File.WriteAllText(Path.Combine(root, "empty", "Project Windstorm", "savegame.sav"), "<SaveGameData><xp>12");
+                fresh.Load();
+                Assert.True(fresh.LoadingComplete);
+                Assert.Equal(0, fresh.XP);
+                saved.Save(Device());
+                fresh.Load();
+                Assert.Equal(1250, fresh.XP);
             }
             finally
             {
