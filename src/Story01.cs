@@ -42,9 +42,9 @@ namespace SkyDiveGame
 
             // Only the part of the frame inside this band is drawn.
             frame01.SetStencilMask(new Rectangle(12, 129, 1920, 150));
-            // Frame length of 16000 must cover the latest diver: a delay of up to 9999 plus a
+            // Frame length of 17000 must cover the latest diver: a delay of up to 9999 plus a
             // length of up to 6999.
-            frame01.SetDuration(16000);
+            frame01.SetDuration(17000);
 
             ImageAction image01 = new ImageAction();
             image01.SetDelay(0);

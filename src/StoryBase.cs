@@ -70,7 +70,7 @@ namespace SkyDiveGame
                 case SceneState.Running:
                     // Time runs only while the scene is running, so the dialogue times count from
                     // the start of playback.
-                    time += gameTime.ElapsedGameTime.Milliseconds;
+                    time += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
                     int eventTime;
 

@@ -26,13 +26,12 @@ namespace SkyDiveGame.Story
 
         public override void Draw(ref SpriteBatch spriteBatch)
         {
+            // Only the current cell is drawn; ImageAction's Draw would draw the whole srcRect over
+            // it, so it is not called.
             if (draw)
             {
-                // Calls the base Draw, which also draws the whole srcRect while draw is true, so
-                // the image is drawn twice.
                 spriteBatch.Draw(texture, destRect, currentFrame, tint, rotation, origin, SpriteEffects.None, depth);
             }
-            base.Draw(ref spriteBatch);
         }
 
         public void SetTexture(string filename, Vector2 frameSize)

@@ -80,9 +80,8 @@ namespace SkyDiveGame.Story
         {
             if (draw)
             {
-                // Origin is passed as Vector2.Zero, so the Origin property has no effect on
-                // drawing in this class.
-                spriteBatch.Draw(texture, destRect, srcRect, tint, rotation, Vector2.Zero, SpriteEffects.None, depth);
+                // The image is placed and rotated about its Origin.
+                spriteBatch.Draw(texture, destRect, srcRect, tint, rotation, origin, SpriteEffects.None, depth);
             }
             base.Draw(ref spriteBatch);
         }

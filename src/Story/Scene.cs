@@ -118,7 +118,8 @@ namespace SkyDiveGame.Story
 		}
 
 		/// <summary>
-		/// Play stores this value, and the Stopped branch of Update passes it back into Play.
+		/// Play stores this value, and the Stopped branch of Update plays the scene again only when
+		/// it is true.
 		/// </summary>
 		bool loop;		// Horrible Hack to pass a parameter through the scheduler to control looping
 
@@ -181,6 +182,9 @@ namespace SkyDiveGame.Story
 		{
 			stencilStateOne.Dispose();
 			stencilStateTwo.Dispose();
+			blendStateOne.Dispose();
+			transitionRT.Dispose();
+			spriteBatch.Dispose();
 
 			base.Dispose(disposing);
 		}
@@ -337,9 +341,8 @@ namespace SkyDiveGame.Story
 				case SceneState.Ready:
 					break;
 				case SceneState.Running:
-					// Milliseconds is only the 0 to 999 component of the elapsed time, so a single
-					// step of one second or more loses its whole seconds.
-					int dt = gameTime.ElapsedGameTime.Milliseconds;
+					// The whole milliseconds of the elapsed time, whole seconds included.
+					int dt = (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 					// Only one scheduler action is handled per update. During the opening
 					// transition (currentFrame -1) the first End or Begin action moves to frame 0.
 					switch (scheduler.Update(dt))
@@ -395,10 +398,11 @@ namespace SkyDiveGame.Story
 					frameTime += dt;
 					nextFrameTime += dt;
 					break;
-				// Play returns early when the frame list is empty, so an empty scene stays Stopped
-				// and calls Play on every update.
+				// Play returns early when the frame list is empty, so an empty looping scene stays
+				// Stopped and calls Play on every update.
 				case SceneState.Stopped:	// Loop the Scene if Loops is true...
-					Play(loop);
+					if (loop)
+						Play(loop);
 					break;
 			}
 			base.Update(gameTime);
@@ -475,7 +479,7 @@ namespace SkyDiveGame.Story
 					spriteBatch.Begin(SpriteSortMode.Immediate, blendStateOne, null, stencilStateOne, null);
 					spriteBatch.Draw(blankTexture, sMask, Color.White);
 					spriteBatch.End();
-					spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend, null, stencilStateTwo, null, transitionEffect);
+					spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend, null, stencilStateTwo, null);
 				}
 				else
 					spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);

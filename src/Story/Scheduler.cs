@@ -98,6 +98,12 @@ namespace SkyDiveGame.Story
                         transitionList[i + 1].SetDuration(nextTransitionDuration);
                     }
                 }
+                // The last transition may use at most half of the last frame.
+                else if (nextTransitionDuration > currentFrameDuration >> 1)
+                {
+                    nextTransitionDuration = currentFrameDuration >> 1;
+                    transitionList[i + 1].SetDuration(nextTransitionDuration);
+                }
 
                 // The next transition starts before this frame ends, overlapping its tail by the
                 // transition length. E.g. frame 1000 and transition 300 give a start at 700 and an

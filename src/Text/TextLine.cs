@@ -53,7 +53,7 @@ namespace SkyDiveGame.Text
 
         public void Draw(ref SpriteBatch spriteBatch, ref SpriteFont font)
         {
-            spriteBatch.DrawString(font, text, position, color);
+            spriteBatch.DrawString(font, text, position, color, 0f, Vector2.Zero, scale, SpriteEffects.None, 0f);
         }
 
         // getters and setters

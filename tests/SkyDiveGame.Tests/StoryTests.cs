@@ -18,7 +18,8 @@ namespace SkyDiveGame.Tests
         public void StoryPlaysItsLinesInOrderAndReturnsToTheMainMenu()
         {
             game.SignIn();
-            game.Reset(new Story01());
+            Story01 story = new Story01();
+            game.Reset(story);
             List<string> shown = new List<string>();
             for (int i = 0; i < 30 && !game.Run(() => game.Screens.GetScreens().Any(screen => screen is LoadingScreen)); i++)
             {
@@ -36,7 +37,27 @@ namespace SkyDiveGame.Tests
                 "Yet down through the night which sapped us",
                 "Came a most ridiculous filter through which we were pushed.",
             }, shown);
+            // The scene was played without looping, so it stays stopped at its end.
+            Assert.Equal(Story.SceneState.Stopped, GameFixture.Field<Story.Scene>(story, "scene").GetState());
             game.FramesUntil(() => game.Screens.GetScreens().Last() is MainMenuScreen);
+        }
+
+        [Fact]
+        public void SchedulerHoldsTheLastTransitionToHalfTheLastFrame()
+        {
+            Story.Frame frame = new Story.Frame();
+            frame.SetDuration(1000);
+            List<Story.Frame> frames = new List<Story.Frame> { frame };
+            List<Story.Transition> transitions = new List<Story.Transition>
+            {
+                new Story.Transition(Story.TransitionType.Fade, null), new Story.Transition(Story.TransitionType.Fade, null),
+            };
+            transitions[0].SetDuration(400);
+            transitions[1].SetDuration(800);
+
+            new Story.Scheduler().Initialize(ref frames, ref transitions);
+
+            Assert.Equal(new[] { 400, 500 }, transitions.Select(transition => transition.GetDuration()));
         }
     }
 }
