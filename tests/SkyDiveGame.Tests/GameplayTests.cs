@@ -147,8 +147,7 @@ namespace SkyDiveGame.Tests
         {
             game.Run(() =>
             {
-                Texture2D sheet;
-                game.Screens.GetSpriteSheet(out sheet);
+                Texture2D sheet = Sheet();
                 new ExplosionEngine(ref sheet);
                 ExplosionEngine.Add(Vector2.Zero, ExplosionType.Large);
             });
@@ -164,6 +163,13 @@ namespace SkyDiveGame.Tests
             return game.Run(() => { Texture2D sheet; game.Screens.GetSpriteSheet(out sheet); return sheet; });
         }
 
+        Paratrooper Trooper(GameplayScreen mission, Vector2 position)
+        {
+            ContentManager content = GameFixture.Field<ContentManager>(mission, "content");
+            Texture2D sheet = Sheet(), forceField = GameFixture.Field<Texture2D>(mission, "forceFieldTexture");
+            return new Paratrooper(ref content, position, Vector2.Zero, 90f, ref sheet, ref forceField);
+        }
+
         [Fact]
         public void PlayerShotsAndHitsWithinTheHitRadiusOfTheBulletsPathAreCounted()
         {
@@ -175,15 +181,14 @@ namespace SkyDiveGame.Tests
                 GameFixture.SetField(control, "gamepadState", new GamePadState(Vector2.Zero, Vector2.Zero, 0f, 1f, new Buttons[0]));
                 GameFixture.SetField(control, "lastGamepadState", new GamePadState());
                 GameFixture.SetField(player, "timeSinceLastUse", 10f);
-                GameFixture.SetField(GameFixture.Field<Gun>(player, "fireArm"), "timeSinceLastShot", 10f);
-                GameFixture.SetField(GameFixture.Field<Gun>(player, "fireArm"), "timeSinceLastReload", 10f);
+                Gun gun = GameFixture.Field<Gun>(player, "fireArm");
+                GameFixture.SetField(gun, "timeSinceLastShot", 10f);
+                GameFixture.SetField(gun, "timeSinceLastReload", 10f);
                 player.Update(0.016f);
                 Assert.Equal(1f, player.BulletShots());
 
                 // The bullet's step from -50 to 50 passes 60 from the target, inside its radius of 100.
-                ContentManager content = GameFixture.Field<ContentManager>(mission, "content");
-                Texture2D sheet = Sheet(), forceField = GameFixture.Field<Texture2D>(mission, "forceFieldTexture");
-                Paratrooper target = new Paratrooper(ref content, new Vector2(100000, -5000), Vector2.Zero, 90f, ref sheet, ref forceField);
+                Paratrooper target = Trooper(mission, new Vector2(100000, -5000));
                 Environment env = GameFixture.Field<Environment>(mission, "env");
                 env.Add(target);
                 BulletEngine bullets = GameFixture.Field<BulletEngine>(mission, "bulletEngine");
@@ -201,9 +206,7 @@ namespace SkyDiveGame.Tests
             Mission01 mission = Start(new Mission01());
             game.Run(() =>
             {
-                ContentManager content = GameFixture.Field<ContentManager>(mission, "content");
-                Texture2D sheet = Sheet(), forceField = GameFixture.Field<Texture2D>(mission, "forceFieldTexture");
-                Paratrooper trooper = new Paratrooper(ref content, new Vector2(0, -5000), Vector2.Zero, 90f, ref sheet, ref forceField);
+                Paratrooper trooper = Trooper(mission, new Vector2(0, -5000));
                 trooper.ActionAI = AI.AIAction.Unconscious;
                 trooper.Update(0.016f);
                 Assert.Equal(AI.AIAction.Unconscious, trooper.ActionAI);
