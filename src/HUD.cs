@@ -231,7 +231,7 @@ namespace SkyDiveGame
                         n += Math.Sign( g );
                         a = 0;
                     }
-                    s = "G-Force: " + ( g < 0 ? "-" : "" ) + Math.Abs( n ) + "." + a + " g";
+                    s = "G-Force: " + ( n < 0 || ( g < 0 && a > 0 ) ? "-" : "" ) + Math.Abs( n ) + "." + a + " g";
 
                     break;
                 case CustomGuage.Timer:

@@ -59,9 +59,9 @@ namespace SkyDiveGame
         {
             // When the loadout is full, a new item is dropped silently, unless it replaces the
             // gun or restocks it as extra ammo, which does not grow the list.
-            bool restocksGun = load.Count > 0 && load[0].CarryType == CarryType.Firearm &&
+            bool replacesOrRestocksGun = load.Count > 0 && load[0].CarryType == CarryType.Firearm &&
                 (item.CarryType == CarryType.Firearm || ((Item)item).ItemID == ItemId.extraAmmo);
-            if (load.Count >= maxItems && !restocksGun)
+            if (load.Count >= maxItems && !replacesOrRestocksGun)
                 return;
             else
             {
