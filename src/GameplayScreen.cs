@@ -330,7 +330,7 @@ namespace SkyDiveGame
         private Vector2 objectivePosition = new Vector2(800, 800);
         private Color FriendlyTeamColor = Color.LightGray;
         private Color EnemyTeamColor = Color.MediumVioletRed;
-        private int lineOText = 0;
+        private int linesShown = 0;
         #endregion
 
         #region Public Methods
@@ -984,7 +984,7 @@ namespace SkyDiveGame
                 else
                     TextEngine.Add(tmp.Text, tmp.ModuleID);
 
-                lineOText++;
+                linesShown++;
             }
             #endregion
         }

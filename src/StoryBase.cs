@@ -15,7 +15,7 @@ namespace SkyDiveGame
 
         protected Scene scene;
 
-        private int lineOText = 0;
+        private int linesShown = 0;
 
         private ControlState controlState;
 
@@ -72,11 +72,9 @@ namespace SkyDiveGame
                     // the start of playback.
                     time += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
-                    int eventTime;
-
                     // Uses strict greater-than, and several lines can fire in one frame if their
                     // times have passed, which keeps pace after a long frame.
-                    while (dialogueTimeQueue.Count > 0 && time > (eventTime = dialogueTimeQueue.Peek()))
+                    while (dialogueTimeQueue.Count > 0 && time > dialogueTimeQueue.Peek())
                     {
                         dialogueTimeQueue.Dequeue();
                         Dialogue();
@@ -111,7 +109,7 @@ namespace SkyDiveGame
 
                 TextEngine.Add(currentLine.Text, currentLine.ModuleID);
 
-                lineOText++;
+                linesShown++;
             }
         }
         public override void Draw(GameTime gameTime)

@@ -27,7 +27,7 @@ namespace SkyDiveGame.Story
             time = 0;
         }
 
-        public virtual void Load(ref ContentManager game)
+        public virtual void Load(ref ContentManager content)
         {
 
         }

@@ -64,7 +64,7 @@ namespace SkyDiveGame.Story
             // Linear interpolation factor held to 0..1. With time 250 and length 1000 it is 0.25,
             // so the position is 75% positionOne and 25% positionTwo. When length is 0 the float
             // division yields infinity or NaN.
-            float itpA = MathHelper.Clamp((float)time / (float)length, 0, 1);
+            float itpA = MathHelper.Clamp(time / length, 0, 1);
             float itpB = 1 - itpA;
 
             Vector2 currPos;

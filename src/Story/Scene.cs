@@ -384,14 +384,11 @@ namespace SkyDiveGame.Story
 
 					// This check happens after the scheduler action, so a frame can end in the
 					// same step that a transition begins.
-					if (frameTime < frameDuration)
-						{ }
-					else
-						if (AdvanceFrame())
-						{
-							state = SceneState.Stopped;
-							return;
-						}
+					if (frameTime >= frameDuration && AdvanceFrame())
+					{
+						state = SceneState.Stopped;
+						return;
+					}
 					if (currentFrame >= 0)
 						frameList[currentFrame].Update(dt);
 					time += dt;

@@ -71,7 +71,7 @@ namespace SkyDiveGame.Story
 
             // Event start times are treated as the same time units that Update accumulates from
             // elapsedTime.
-            schedEvents.Add(new ScheduleEvent((float)transitionList[0].GetDuration(), SchedulerActions.EndTransition, 0));
+            schedEvents.Add(new ScheduleEvent(transitionList[0].GetDuration(), SchedulerActions.EndTransition, 0));
 
             if (transitionList.Count - frameList.Count != 1)
             {

@@ -7,15 +7,14 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Storage;
-using SkyDiveGame.Text;
 
 namespace SkyDiveGame.Text {
     /// <summary>
     /// Draws the shared on-screen text panels. The module list is static, so the static Add and
     /// Clear calls reach whichever instance was built last.
     /// </summary>
-    internal sealed class TextEngine : Microsoft.Xna.Framework.DrawableGameComponent {
-        public TextEngine( Microsoft.Xna.Framework.Game game )
+    internal sealed class TextEngine : DrawableGameComponent {
+        public TextEngine( Game game )
             : base( game ) {
 
             // The order of the list is the lookup key: Add and ClearModule cast TextModuleID to an
@@ -54,8 +53,7 @@ namespace SkyDiveGame.Text {
             modules[ (int)moduleID ].Add( text );
         }
         public static void AddCustom( string text, Vector2 position ) {
-            // Index 5 is the custom module, the sixth entry added in the constructor.
-            modules[ 5 ].AddCustom( text, position );
+            modules[ (int)TextModuleID.Custom ].AddCustom( text, position );
         }
         public static void ClearModule( TextModuleID moduleID ) {
             modules[ (int)moduleID ].Clear();
@@ -69,7 +67,7 @@ namespace SkyDiveGame.Text {
 
         public override void Update( GameTime gameTime ) {
             // Modules receive the frame's elapsed milliseconds, not seconds.
-            float time = (float)gameTime.ElapsedGameTime.Milliseconds;
+            float time = gameTime.ElapsedGameTime.Milliseconds;
             foreach ( TextModule module in modules )
                 module.Update( time );
 

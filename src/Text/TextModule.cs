@@ -37,8 +37,6 @@ namespace SkyDiveGame.Text
 
         public void Add(string text)
         {
-            int linesCount = lines.Count;
-
             Vector2 newPosition;
             newPosition.X = position.X;
             newPosition.Y = position.Y + lineSpacing;
@@ -62,8 +60,6 @@ namespace SkyDiveGame.Text
         /// </summary>
         public void AddCustom(string text, Vector2 position)
         {
-            int linesCount = lines.Count;
-
             TextLine line = new TextLine(position, text, TTL, color);
 
             if (freeSpace == 0)
