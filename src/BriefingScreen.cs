@@ -144,10 +144,7 @@ namespace SkyDiveGame
             {
                 MenuEntry tEntry = new MenuEntry(BriefingStrings[i]);
                 if (i < MessageLength)
-                {
-                    Color tempColor = BriefingColors.MessageColor(MessageTypes[i]);
-                    tEntry.DefaultColor = tempColor;
-                }
+                    tEntry.DefaultColor = BriefingColors.MessageColor(MessageTypes[i]);
                 else
                     tEntry.DefaultColor = defaultColor;
                 // Interpolation is turned off so briefing lines keep their set colour.

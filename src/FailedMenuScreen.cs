@@ -26,9 +26,9 @@ namespace SkyDiveGame
 
         void OnRestart(object sender, PlayerIndexEventArgs e)
         {
-            MessageBoxScreen confirmQuitMessageBox = new MessageBoxScreen("Are you sure you want to restart? All unsaved progress will be lost.");
-            confirmQuitMessageBox.Accepted += ConfirmRestartMessageBoxAccepted;
-            ScreenManager.AddScreen(confirmQuitMessageBox, ControllingPlayer);
+            MessageBoxScreen confirmRestartMessageBox = new MessageBoxScreen("Are you sure you want to restart? All unsaved progress will be lost.");
+            confirmRestartMessageBox.Accepted += ConfirmRestartMessageBoxAccepted;
+            ScreenManager.AddScreen(confirmRestartMessageBox, ControllingPlayer);
         }
 
         void QuitGameMenuEntrySelected(object sender, PlayerIndexEventArgs e)

@@ -66,7 +66,7 @@ namespace SkyDiveGame {
         float submachineReloadRate = 1;
         int submachineDamage = 4;
 
-        bool LoadComplete = false;
+        bool loadComplete = false;
 
         StorageDevice device;
 
@@ -104,14 +104,14 @@ namespace SkyDiveGame {
             // Keeps the largest magnitude ever set, so this setter can only raise the record.
             // Example: with 30 stored, setting -45 gives 45, and setting 20 afterwards leaves 45.
             // Load writes the field directly, so a loaded value replaces it outright.
-            set { highestVelocity = Math.Max(highestVelocity, (float)Math.Abs(value)); }
+            set { highestVelocity = Math.Max(highestVelocity, Math.Abs(value)); }
         }
         public float HighestGForce
         {
             // Same rule as HighestVelocity: only a larger absolute value replaces the stored
             // G-force record.
             get { return highestGForce; }
-            set { highestGForce = Math.Max(highestGForce, (float)Math.Abs(value)); }
+            set { highestGForce = Math.Max(highestGForce, Math.Abs(value)); }
         }
 
         public float HealthPack
@@ -375,15 +375,15 @@ namespace SkyDiveGame {
         }
         public bool LoadingComplete
         {
-            get { return LoadComplete; }
+            get { return loadComplete; }
         }
         public void Load()
         {
             // LoadingComplete reads false while loading runs. If loading throws, the flag stays
             // false. It turns true even when no save file exists.
-            LoadComplete = false;
+            loadComplete = false;
             Load(storageDevice);
-            LoadComplete = true;
+            loadComplete = true;
         }
         /// <summary>
         /// Reads savegame.sav from the same container that Save writes. With no file, or one that

@@ -24,16 +24,14 @@ namespace SkyDiveGame
         {
             // Create our menu entries.
             MenuEntry credits = new MenuEntry("Credits");
-            // The variable named back holds the Special Thanks entry. The actual Back entry is
-            // backEntry.
-            MenuEntry back = new MenuEntry("Special Thanks");
+            MenuEntry thanks = new MenuEntry("Special Thanks");
             MenuEntry subject = new MenuEntry("Reason Behind This");
             MenuEntry tools = new MenuEntry("Tools Used");
             MenuEntry backEntry = new MenuEntry("Back");
 
             // Hook up menu event handlers.
             credits.Selected += CreditsEntrySelected;
-            back.Selected += ThanksEntrySelected;
+            thanks.Selected += ThanksEntrySelected;
             subject.Selected += ReasonEntrySelected;
             tools.Selected += ToolsEntrySelected;
             // Back goes through OnCancel, so selecting it acts the same as pressing cancel on this
@@ -42,7 +40,7 @@ namespace SkyDiveGame
 
             // Add entries to the menu.
             MenuEntries.Add(credits);
-            MenuEntries.Add(back);
+            MenuEntries.Add(thanks);
             MenuEntries.Add(subject);
             MenuEntries.Add(tools);
             MenuEntries.Add(backEntry);

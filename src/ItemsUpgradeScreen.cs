@@ -130,27 +130,27 @@ namespace SkyDiveGame
 
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
-            string xp, chp, chpttl, fp;
+            string healthPackText, boostHpText, boostTimeText, forceFieldText;
 
-            xp = "Health pack: " + GameStateManagementGame.PlayerOneID.HealthPack + " hp";
-            chp = "Health boost: " + GameStateManagementGame.PlayerOneID.HealthBoost + " hp";
-            chpttl = "Health boost time: " + GameStateManagementGame.PlayerOneID.HealthBoostTTL + "s";
-            fp = "Force field time: " + GameStateManagementGame.PlayerOneID.ForcefieldTTL + "s";
+            healthPackText = "Health pack: " + GameStateManagementGame.PlayerOneID.HealthPack + " hp";
+            boostHpText = "Health boost: " + GameStateManagementGame.PlayerOneID.HealthBoost + " hp";
+            boostTimeText = "Health boost time: " + GameStateManagementGame.PlayerOneID.HealthBoostTTL + "s";
+            forceFieldText = "Force field time: " + GameStateManagementGame.PlayerOneID.ForcefieldTTL + "s";
 
             // Only the highlighted row shows the +1 and its cost. Back (index 4) adds nothing.
             switch (selectedEntry)
             {
-                case 0: { xp = xp + " + " + 1 + " (" + upgrade_cost + " XP)";     break; }
-                case 1: { chp = chp + " + " + 1 + " (" + upgrade_cost + " XP)";   break; }
-                case 2: { chpttl = chpttl + " + " + 1 + " (" + upgrade_cost + " XP)";     break; }
-                case 3: { fp = fp + " + " + 1 + " (" + upgrade_cost + " XP)";       break; }
+                case 0: { healthPackText = healthPackText + " + " + 1 + " (" + upgrade_cost + " XP)";     break; }
+                case 1: { boostHpText = boostHpText + " + " + 1 + " (" + upgrade_cost + " XP)";   break; }
+                case 2: { boostTimeText = boostTimeText + " + " + 1 + " (" + upgrade_cost + " XP)";     break; }
+                case 3: { forceFieldText = forceFieldText + " + " + 1 + " (" + upgrade_cost + " XP)";       break; }
                 default: break;
             }
 
-            health.Text = xp;
-            boosthp.Text = chp;
-            boostttl.Text = chpttl;
-            forcettl.Text = fp;
+            health.Text = healthPackText;
+            boosthp.Text = boostHpText;
+            boostttl.Text = boostTimeText;
+            forcettl.Text = forceFieldText;
 
             // Base update.
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);

@@ -38,7 +38,7 @@ namespace SkyDiveGame {
             set { defaultColor = value; }
         }
 
-        public Microsoft.Xna.Framework.Graphics.Texture2D Image {
+        public Texture2D Image {
             get { return image; }
             set { image = value; }
         }

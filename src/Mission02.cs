@@ -156,7 +156,7 @@ namespace SkyDiveGame
                         fletcher.OverrideAnimation();
                         // Each crate opens its chute 10000 ms after it spawns, and the chute must
                         // be open before it can be cut.
-                        new Trigger<Paratrooper>(fletcher.OpenChute, game, (float)10000);
+                        new Trigger<Paratrooper>(fletcher.OpenChute, game, 10000);
                     }
 
                 }

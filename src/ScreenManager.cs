@@ -18,7 +18,7 @@ namespace SkyDiveGame
     /// methods at the appropriate times, and automatically routes input to the
     /// topmost active screen.
     /// </summary>
-    public class ScreenManager : Microsoft.Xna.Framework.DrawableGameComponent
+    public class ScreenManager : DrawableGameComponent
     {
         //color cycle SPEED
         const float colorDelay = 10f;
