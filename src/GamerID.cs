@@ -10,7 +10,6 @@ using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Storage;
 using System.Xml.Serialization;
 using System.IO;
-using SkyDiveGame;
 
 namespace SkyDiveGame {
     /// <summary>

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
-using SkyDiveGame;
 using SkyDiveGame.Text;
 
 namespace SkyDiveGame
@@ -150,13 +149,13 @@ namespace SkyDiveGame
                     // where counter is 1 to 49, which gives 49 crates about half a second apart.
                     if (counter > 0 && counter++ < 50)
                     {
-                        Paratrooper fletcher;
+                        Paratrooper crate;
 
-                        SpawnParatrooper(ref crateDropPlane, ref crateTexture, 1, 120, 2,out fletcher);
-                        fletcher.OverrideAnimation();
+                        SpawnParatrooper(ref crateDropPlane, ref crateTexture, 1, 120, 2,out crate);
+                        crate.OverrideAnimation();
                         // Each crate opens its chute 10000 ms after it spawns, and the chute must
                         // be open before it can be cut.
-                        new Trigger<Paratrooper>(fletcher.OpenChute, game, 10000);
+                        new Trigger<Paratrooper>(crate.OpenChute, game, 10000);
                     }
 
                 }

@@ -86,12 +86,12 @@ namespace SkyDiveGame
             // The player's plane starts 300 units to the right of the crate plane and 500 above
             // it.
             plane = new Plane(new Vector2(-1000, -14000), 0, ref fullSpriteSheetTexture);
-            plane.Thrust = 10E-3F;
+            plane.Thrust = 0.01f;
             plane.MaxSpeed = 5.5f;
             env.Add(plane);
 
             crateDropPlane = new Plane(new Vector2(-1300, -13500), 0, ref fullSpriteSheetTexture);
-            crateDropPlane.Thrust = 10E-3F;
+            crateDropPlane.Thrust = 0.01f;
             crateDropPlane.MaxSpeed = 5.5f;
             env.Add(crateDropPlane);
 
@@ -109,7 +109,7 @@ namespace SkyDiveGame
             crateTexture = content.Load<Texture2D>("Crate");
 
             // After 10 seconds, StartDropping enables the drop loop in Update.
-            new Trigger<Plane>(new TriggerDelegate(StartDropping), game, 10000);
+            new Trigger<Plane>(StartDropping, game, 10000);
 
             // Dialogue times and texts are queued in matching pairs, so each Enqueue on one queue
             // needs a partner on the other.
@@ -156,7 +156,7 @@ namespace SkyDiveGame
                     AddObjective("Shoot down ", true, out objective, player.BulletKills, 5, " crates");
                     // The trigger compares the player's BulletKills against 5 each frame and marks
                     // the objective complete when it reaches 5.
-                    new Trigger<Player>(new TriggerDelegate(objective.SetComplete), game, player.BulletKills, 5,
+                    new Trigger<Player>(objective.SetComplete, game, player.BulletKills, 5,
                         Comparison.GreaterThanOrEqualTo);
 
                     objectivesRequiredForComplete = 1;
@@ -165,12 +165,12 @@ namespace SkyDiveGame
                 // Counter grows by one each tick, and crates spawn only while it is below 50.
                 if (counter++ < 50)
                 {
-                    Paratrooper temp;
-                    SpawnParatrooper(ref crateDropPlane, ref crateTexture, 1, 120, 2, out temp);
-                    temp.OverrideAnimation();
+                    Paratrooper crate;
+                    SpawnParatrooper(ref crateDropPlane, ref crateTexture, 1, 120, 2, out crate);
+                    crate.OverrideAnimation();
                     // Each crate opens its chute at a random time between 1 and 11 seconds after
                     // it spawns.
-                    new Trigger<Paratrooper>(new TriggerDelegate(temp.OpenChute), game, (float)random.NextDouble() * 10000 + 1000);
+                    new Trigger<Paratrooper>(crate.OpenChute, game, (float)random.NextDouble() * 10000 + 1000);
                 }
                 
             }

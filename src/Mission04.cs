@@ -87,7 +87,7 @@ namespace SkyDiveGame
 
             crateTexture = content.Load<Texture2D>("Crate");
             // Dropping begins through StartDropping when this trigger fires at 11000.
-            Trigger<Plane> startTrigger = new Trigger<Plane>(StartDropping, game, 11000f);
+            new Trigger<Plane>(StartDropping, game, 11000f);
 
             //Dialogue
             dialogueTimeQueue.Enqueue(2000);
@@ -123,25 +123,25 @@ namespace SkyDiveGame
             if (startDropping && dropTime*1000.0f > 500.0f)
             {
                 dropTime = 0;
-                Paratrooper temp;
-                Objective farm;
+                Paratrooper crate;
+                Objective objective;
                 // The first drop spawns the player and sets up the objective; the trigger
                 // completes it at five chutes pulled.
                 if (counter == 0)
                 {
                     SpawnPlayer(ref plane, 90f);
                     mainCamera.Follow = env.IndexOf(player);
-                    AddObjective("Open ", true, out farm, player.FriendlyChutesPulled, 5, " parachutes for your allies");
-                    Trigger<Player> t = new Trigger<Player>(farm.SetComplete, game, player.FriendlyChutesPulled, 5, Comparison.GreaterThanOrEqualTo);
+                    AddObjective("Open ", true, out objective, player.FriendlyChutesPulled, 5, " parachutes for your allies");
+                    new Trigger<Player>(objective.SetComplete, game, player.FriendlyChutesPulled, 5, Comparison.GreaterThanOrEqualTo);
                     objectivesRequiredForComplete = 1;
                 }
                 // The post-increment means 50 crates at most; counter keeps growing after that but
                 // nothing more spawns.
                 if (counter++ < 50)
                 {
-                    SpawnParatrooper(ref crateDropPlane, ref crateTexture, 1, 120.0f, 2, out temp);
+                    SpawnParatrooper(ref crateDropPlane, ref crateTexture, 1, 120.0f, 2, out crate);
                     // The crate texture is kept in place of the paratrooper animations.
-                    temp.OverrideAnimation();
+                    crate.OverrideAnimation();
                 }
             }
         }

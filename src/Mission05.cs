@@ -81,7 +81,7 @@ namespace SkyDiveGame
             dialogueTimeQueue.Enqueue(35000); dialogueTextQueue.Enqueue(new DialogueStruct("*Yawn* You reach the ground yet?", TextModuleID.ActorOne));
         
 
-            SoundEngine.PlaySong(SkyDiveGame.SongID.SongTwo, false);
+            SoundEngine.PlaySong(SongID.SongTwo, false);
         }
 
         bool lastRemark = false;

@@ -187,13 +187,13 @@ namespace SkyDiveGame
                 // up after SpawnPlayer has added the player.
                 mainCamera.Follow = env.IndexOf( player );
 
-                Objective disableTurrets;
-                AddObjective( "Land on the roof of Sager Industries", out disableTurrets );
+                Objective landOnRoof;
+                AddObjective( "Land on the roof of Sager Industries", out landOnRoof );
 
                 // Completes the objective when the player enters the area given by these two
                 // vectors.
-                new Trigger<Player>( disableTurrets.SetComplete, game, new Vector2( 0f, 0f ), new Vector2( 100000f, 1f ), ref player );
-                new Trigger<Player>( disableTurrets.SetFailed, game, ref player );
+                new Trigger<Player>( landOnRoof.SetComplete, game, new Vector2( 0f, 0f ), new Vector2( 100000f, 1f ), ref player );
+                new Trigger<Player>( landOnRoof.SetFailed, game, ref player );
 
                 // A single objective is enough to win.
                 objectivesRequiredForComplete = 1;
@@ -205,23 +205,23 @@ namespace SkyDiveGame
                 dropTime = 0;
                 counter++;
 
-                Paratrooper trooper;
-                SpawnParatrooper( ref enemyPlane01, 1, out trooper );
+                Paratrooper enemyTrooper;
+                SpawnParatrooper( ref enemyPlane01, 1, out enemyTrooper );
 
                 // The enemy chute opens below a random altitude of 10000 to 10999, or when health
                 // drops below 30, whichever happens first.
-                new Trigger<Paratrooper>( trooper.OpenChute, game, trooper.GetAltitude,
+                new Trigger<Paratrooper>( enemyTrooper.OpenChute, game, enemyTrooper.GetAltitude,
                             10000 + random.Next(0,1000), Comparison.LesserThan );
-                new Trigger<Paratrooper>( trooper.OpenChute, game, trooper.GetHealth,
+                new Trigger<Paratrooper>( enemyTrooper.OpenChute, game, enemyTrooper.GetHealth,
                             30, Comparison.LesserThan );
 
-                Paratrooper trooper2;
-                SpawnParatrooper( ref plane, 0, out trooper2 );
+                Paratrooper friendlyTrooper;
+                SpawnParatrooper( ref plane, 0, out friendlyTrooper );
 
                 // Friendly troopers open lower, below 8000 to 8999, or when health is under 40.
-                new Trigger<Paratrooper>( trooper2.OpenChute, game, trooper2.GetAltitude,
+                new Trigger<Paratrooper>( friendlyTrooper.OpenChute, game, friendlyTrooper.GetAltitude,
                             8000 + random.Next( 0, 1000 ), Comparison.LesserThan );
-                new Trigger<Paratrooper>( trooper2.OpenChute, game, trooper2.GetHealth,
+                new Trigger<Paratrooper>( friendlyTrooper.OpenChute, game, friendlyTrooper.GetHealth,
                             40, Comparison.LesserThan );
             }
         }

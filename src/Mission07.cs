@@ -218,7 +218,7 @@ namespace SkyDiveGame
 
                         AddObjective("Save red", out objectiveRed);
                         // Red counts as saved when its chute-open value equals 1.
-                        new Trigger<Paratrooper>(SaveRed, this.game, (TriggerFloatDelegate)para.GetChuteOpenFloat, 1.0f, Comparison.EqualTo);
+                        new Trigger<Paratrooper>(SaveRed, this.game, para.GetChuteOpenFloat, 1.0f, Comparison.EqualTo);
                         new Trigger<Paratrooper>(KillRed, game, ref para);
                     }
                     if (counter == 3)
@@ -227,7 +227,7 @@ namespace SkyDiveGame
                         para.Color = Color.Blue;
 
                         AddObjective("Kill blue", out objectiveBlue);
-                        new Trigger<Player>(SaveBlue, this.game, (TriggerFloatDelegate)para.GetChuteOpenFloat, 1.0f, Comparison.EqualTo);
+                        new Trigger<Player>(SaveBlue, this.game, para.GetChuteOpenFloat, 1.0f, Comparison.EqualTo);
                         new Trigger<Paratrooper>(KillBlue, this.game, ref para);
 
                         // Set only after both objectives exist, so completion cannot be judged on

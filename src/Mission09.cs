@@ -104,15 +104,15 @@ namespace SkyDiveGame
             for (int i = 0; i < 80; i++)
             {
 
-                Plane aplane = new Plane(new Vector2(random.Next(-5000, 3000), -10000 - random.Next(9900)), 0.0f, ref fullSpriteSheetTexture);
-                aplane.Thrust = 0.01f;
-                aplane.MaxSpeed = 4 + (float)random.NextDouble() * 3.0f;
-                aplane.Volume = 0.05f;
+                Plane enemyPlane = new Plane(new Vector2(random.Next(-5000, 3000), -10000 - random.Next(9900)), 0.0f, ref fullSpriteSheetTexture);
+                enemyPlane.Thrust = 0.01f;
+                enemyPlane.MaxSpeed = 4 + (float)random.NextDouble() * 3.0f;
+                enemyPlane.Volume = 0.05f;
 
                 // Planes go into both lists. enemyPlanes is never shrunk, so indices held in
                 // planeAttachedIndex and Fuse stay valid.
-                env.Add(aplane);
-                enemyPlanes.Add(aplane);
+                env.Add(enemyPlane);
+                enemyPlanes.Add(enemyPlane);
             }
 
             // The array must exist before ReloadArmingSequence fills it.
@@ -180,9 +180,8 @@ namespace SkyDiveGame
 
         private ArmingButtons NextButton()
         {
-            // 9 equals armingLength. Once every button is entered, Null matches no button, so
-            // further presses do nothing.
-            if (armedCount == 9)
+            // Once every button is entered, Null matches no button, so further presses do nothing.
+            if (armedCount == armingLength)
                 return ArmingButtons.Null;
             else
                 return (ArmingButtons)armingSequence[armedCount];
@@ -198,7 +197,7 @@ namespace SkyDiveGame
 
             // The fuse is created only on the ninth correct press. It records the plane index now,
             // so it stays with that plane after the player lets go.
-            if (++armedCount == 9)
+            if (++armedCount == armingLength)
             {
                 Fuse f = new Fuse();
                 f.planeIndex = planeAttachedIndex;
@@ -235,7 +234,7 @@ namespace SkyDiveGame
                 // so the count must start at 0.
                 CustomCounter = 0;
                 AddObjective("Destroy ", true, out destroyPlanes, GetCustomCounter, 10, " planes with explosives");
-                new Trigger<Player>(destroyPlanes.SetComplete, game, GetCustomCounter, pulseTiming, Comparison.GreaterThanOrEqualTo);
+                new Trigger<Player>(destroyPlanes.SetComplete, game, GetCustomCounter, 10, Comparison.GreaterThanOrEqualTo);
 
                 objectivesRequiredForComplete = 1;
                 // control stays null until this point, so the grab and button checks below are
@@ -351,7 +350,7 @@ namespace SkyDiveGame
             for (int i = 0; i < fuses.Count; i++)
             {
                 // timeLeft is in milliseconds, so immediateTime is scaled by 1000 to match.
-                fuses[i].timeLeft -= ((immediateTime * 1000.0f));
+                fuses[i].timeLeft -= immediateTime * 1000.0f;
                 if (fuses[i].timeLeft < 0)
                 {
                     // A player still on the plane when it blows takes 1000.

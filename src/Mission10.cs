@@ -75,76 +75,76 @@ namespace SkyDiveGame
             // The two queues are parallel: each time is enqueued together with the line that
             // follows it, so the nth time belongs to the nth line. Times go in ascending order.
             dialogueTimeQueue.Enqueue(1000);
-            dialogueTextQueue.Enqueue(new DialogueStruct("Wait, I thought this was over", SkyDiveGame.Text.TextModuleID.ActorTwo));
+            dialogueTextQueue.Enqueue(new DialogueStruct("Wait, I thought this was over", TextModuleID.ActorTwo));
 
             dialogueTimeQueue.Enqueue(3000);
-            dialogueTextQueue.Enqueue(new DialogueStruct("You don't know just how over it is?", SkyDiveGame.Text.TextModuleID.ActorOne));
+            dialogueTextQueue.Enqueue(new DialogueStruct("You don't know just how over it is?", TextModuleID.ActorOne));
 
             dialogueTimeQueue.Enqueue(5000);
-            dialogueTextQueue.Enqueue(new DialogueStruct("Thanks for playing!", SkyDiveGame.Text.TextModuleID.ActorOne));
+            dialogueTextQueue.Enqueue(new DialogueStruct("Thanks for playing!", TextModuleID.ActorOne));
 
             dialogueTimeQueue.Enqueue(7000);
-            dialogueTextQueue.Enqueue(new DialogueStruct("But I'm still playing!", SkyDiveGame.Text.TextModuleID.ActorTwo));
+            dialogueTextQueue.Enqueue(new DialogueStruct("But I'm still playing!", TextModuleID.ActorTwo));
 
             dialogueTimeQueue.Enqueue(9000);
-            dialogueTextQueue.Enqueue(new DialogueStruct("I don't get what you're trying to say.", SkyDiveGame.Text.TextModuleID.ActorTwo));
+            dialogueTextQueue.Enqueue(new DialogueStruct("I don't get what you're trying to say.", TextModuleID.ActorTwo));
             
             dialogueTimeQueue.Enqueue(11000);
-            dialogueTextQueue.Enqueue(new DialogueStruct("Good-", SkyDiveGame.Text.TextModuleID.ActorOne));
+            dialogueTextQueue.Enqueue(new DialogueStruct("Good-", TextModuleID.ActorOne));
 
             // Only 500 after "Good-", so this radio line cuts the previous one off mid-word.
             dialogueTimeQueue.Enqueue(11500);
-            dialogueTextQueue.Enqueue(new DialogueStruct("*radio* Yoyoyoyooyoyo!", SkyDiveGame.Text.TextModuleID.ActorTwo));
+            dialogueTextQueue.Enqueue(new DialogueStruct("*radio* Yoyoyoyooyoyo!", TextModuleID.ActorTwo));
 
             dialogueTimeQueue.Enqueue(14000);
-            dialogueTextQueue.Enqueue(new DialogueStruct("I thought I sentenced you to flight time.", SkyDiveGame.Text.TextModuleID.ActorOne));
+            dialogueTextQueue.Enqueue(new DialogueStruct("I thought I sentenced you to flight time.", TextModuleID.ActorOne));
 
             dialogueTimeQueue.Enqueue(16000);
-            dialogueTextQueue.Enqueue(new DialogueStruct("*radio* No way bro", SkyDiveGame.Text.TextModuleID.ActorTwo));
+            dialogueTextQueue.Enqueue(new DialogueStruct("*radio* No way bro", TextModuleID.ActorTwo));
 
             dialogueTimeQueue.Enqueue(18000);
-            dialogueTextQueue.Enqueue(new DialogueStruct("Ya I think I saved him in the first mission", SkyDiveGame.Text.TextModuleID.ActorTwo));
+            dialogueTextQueue.Enqueue(new DialogueStruct("Ya I think I saved him in the first mission", TextModuleID.ActorTwo));
 
             dialogueTimeQueue.Enqueue(20000);
-            dialogueTextQueue.Enqueue(new DialogueStruct("You can do that!?", SkyDiveGame.Text.TextModuleID.ActorOne));
+            dialogueTextQueue.Enqueue(new DialogueStruct("You can do that!?", TextModuleID.ActorOne));
             
                 dialogueTimeQueue.Enqueue(22000);
-                dialogueTextQueue.Enqueue(new DialogueStruct("Totally saved him just before the dirt", SkyDiveGame.Text.TextModuleID.ActorTwo));
+                dialogueTextQueue.Enqueue(new DialogueStruct("Totally saved him just before the dirt", TextModuleID.ActorTwo));
 
             dialogueTimeQueue.Enqueue(24000);
-                dialogueTextQueue.Enqueue(new DialogueStruct("Ok, well that's too bad.", SkyDiveGame.Text.TextModuleID.ActorOne));
+                dialogueTextQueue.Enqueue(new DialogueStruct("Ok, well that's too bad.", TextModuleID.ActorOne));
 
                 // A 6000 gap after the 24000 line leaves a pause before the credits talk starts.
                 dialogueTimeQueue.Enqueue(30000);
-                dialogueTextQueue.Enqueue(new DialogueStruct("I wonder if anyone cares about credits?", SkyDiveGame.Text.TextModuleID.ActorTwo));
+                dialogueTextQueue.Enqueue(new DialogueStruct("I wonder if anyone cares about credits?", TextModuleID.ActorTwo));
 
             dialogueTimeQueue.Enqueue(32000);
-                dialogueTextQueue.Enqueue(new DialogueStruct("Probably not because credits suck", SkyDiveGame.Text.TextModuleID.ActorOne));
+                dialogueTextQueue.Enqueue(new DialogueStruct("Probably not because credits suck", TextModuleID.ActorOne));
 
                 dialogueTimeQueue.Enqueue(35000);
-                dialogueTextQueue.Enqueue(new DialogueStruct("Well anyways, I'd like to give a shout out to-", SkyDiveGame.Text.TextModuleID.ActorTwo));
+                dialogueTextQueue.Enqueue(new DialogueStruct("Well anyways, I'd like to give a shout out to-", TextModuleID.ActorTwo));
 
                 // Same 500 gap as before, so the radio line interrupts the one just queued.
                 dialogueTimeQueue.Enqueue(35500);
-                dialogueTextQueue.Enqueue(new DialogueStruct("*radio*-Imma let you finish", SkyDiveGame.Text.TextModuleID.ActorTwo));
+                dialogueTextQueue.Enqueue(new DialogueStruct("*radio*-Imma let you finish", TextModuleID.ActorTwo));
 
                 dialogueTimeQueue.Enqueue(37000);
-                dialogueTextQueue.Enqueue(new DialogueStruct("*radio*But Alex and Sam", SkyDiveGame.Text.TextModuleID.ActorTwo));
+                dialogueTextQueue.Enqueue(new DialogueStruct("*radio*But Alex and Sam", TextModuleID.ActorTwo));
 
                 dialogueTimeQueue.Enqueue(39000);
-                dialogueTextQueue.Enqueue(new DialogueStruct("*radio* can make one moderate-ish game!", SkyDiveGame.Text.TextModuleID.ActorTwo));
+                dialogueTextQueue.Enqueue(new DialogueStruct("*radio* can make one moderate-ish game!", TextModuleID.ActorTwo));
 
             dialogueTimeQueue.Enqueue(42000);
-                dialogueTextQueue.Enqueue(new DialogueStruct("Can you seriously can it and wait?", SkyDiveGame.Text.TextModuleID.ActorTwo));
+                dialogueTextQueue.Enqueue(new DialogueStruct("Can you seriously can it and wait?", TextModuleID.ActorTwo));
 
             dialogueTimeQueue.Enqueue(44000);
-                dialogueTextQueue.Enqueue(new DialogueStruct("*radio* Sorry brah", SkyDiveGame.Text.TextModuleID.ActorTwo));
+                dialogueTextQueue.Enqueue(new DialogueStruct("*radio* Sorry brah", TextModuleID.ActorTwo));
 
                 dialogueTimeQueue.Enqueue(50000);
-                dialogueTextQueue.Enqueue(new DialogueStruct("Thanks for playing!", SkyDiveGame.Text.TextModuleID.ActorOne));
+                dialogueTextQueue.Enqueue(new DialogueStruct("Thanks for playing!", TextModuleID.ActorOne));
 
             dialogueTimeQueue.Enqueue(52000);
-                dialogueTextQueue.Enqueue(new DialogueStruct("Yes, thank you!", SkyDiveGame.Text.TextModuleID.ActorTwo));
+                dialogueTextQueue.Enqueue(new DialogueStruct("Yes, thank you!", TextModuleID.ActorTwo));
         }
 
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)

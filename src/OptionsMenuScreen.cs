@@ -17,7 +17,7 @@ namespace SkyDiveGame
 
             // Save and Exit stores the volume and asks for a save before closing. Cancel just
             // closes and keeps the volume already set on SoundEngine.
-            saveAndExitEntry.Selected += OnCancelOptions;            
+            saveAndExitEntry.Selected += SaveAndExitEntrySelected;            
             cancelEntry.Selected += OnCancel;            
 
             MenuEntries.Add(musicVolumeEntry);
@@ -28,16 +28,16 @@ namespace SkyDiveGame
 
         void MusicVolumeEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            int temp = SoundEngine.MusicVolume;
+            int volume = SoundEngine.MusicVolume;
             // Volume steps through 0 to 10 and wraps from 10 back to 0.
-            if (++temp > 10)
-                temp = 0;
+            if (++volume > 10)
+                volume = 0;
 
-            SoundEngine.MusicVolume = temp;
-            musicVolumeEntry.Text = "Music Volume: " + temp;
+            SoundEngine.MusicVolume = volume;
+            musicVolumeEntry.Text = "Music Volume: " + volume;
         }
 
-        void OnCancelOptions(object sender, PlayerIndexEventArgs e)
+        void SaveAndExitEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             GameStateManagementGame.PlayerOneID.MusicVolume = SoundEngine.MusicVolume;
             // Saving is only requested here; the storage system carries it out later.

@@ -9,8 +9,7 @@ namespace SkyDiveGame
     class PistolUpgradeScreen : MenuScreen
     {
         /// <summary>
-        /// These fields are the non-selectable text lines showing current stats. The constructor's
-        /// locals with the same names are the selectable entries.
+        /// These fields are the non-selectable text lines showing current stats.
         /// </summary>
         private MenuEntry clipcap;
         private MenuEntry firerate;
@@ -29,37 +28,36 @@ namespace SkyDiveGame
             : base("Glock 17 Upgrades")
         {
             MenuEntry back = new MenuEntry("Back");
-            // These locals shadow the fields; only the locals get Selected handlers.
-            MenuEntry clipcap = new MenuEntry("Magazine capacity");
-            MenuEntry firerate = new MenuEntry("Fire rate");
-            MenuEntry damage = new MenuEntry("Damage");
-            MenuEntry reloadrate = new MenuEntry("Reload rate");
+            MenuEntry clipMenuEntry = new MenuEntry("Magazine capacity");
+            MenuEntry firerateMenuEntry = new MenuEntry("Fire rate");
+            MenuEntry damageMenuEntry = new MenuEntry("Damage");
+            MenuEntry reloadrateMenuEntry = new MenuEntry("Reload rate");
 
-            this.clipcap = new MenuEntry("");
-            this.firerate = new MenuEntry("");
-            this.damage = new MenuEntry("");
-            this.reloadrate = new MenuEntry("");
+            clipcap = new MenuEntry("");
+            firerate = new MenuEntry("");
+            damage = new MenuEntry("");
+            reloadrate = new MenuEntry("");
 
-            MenuText.Add(this.clipcap);
-            MenuText.Add(this.firerate);
-            MenuText.Add(this.damage);
-            MenuText.Add(this.reloadrate);
+            MenuText.Add(clipcap);
+            MenuText.Add(firerate);
+            MenuText.Add(damage);
+            MenuText.Add(reloadrate);
 
             back.Selected += OnCancel;
 
             // Hook up the change functionality for the pistol upgrades
 
-            clipcap.Selected += PistolClipSelected;
-            firerate.Selected += PistolFirerateSelected;
-            damage.Selected += PistolDamageSelected;
-            reloadrate.Selected += PistolReloadrateSelected;
+            clipMenuEntry.Selected += PistolClipSelected;
+            firerateMenuEntry.Selected += PistolFirerateSelected;
+            damageMenuEntry.Selected += PistolDamageSelected;
+            reloadrateMenuEntry.Selected += PistolReloadrateSelected;
 
             // The order here sets indexes 0 to 3, which the switch in Update relies on for its
             // previews. Back is index 4 and gets no preview.
-            MenuEntries.Add(clipcap);
-            MenuEntries.Add(firerate);
-            MenuEntries.Add(damage);
-            MenuEntries.Add(reloadrate);
+            MenuEntries.Add(clipMenuEntry);
+            MenuEntries.Add(firerateMenuEntry);
+            MenuEntries.Add(damageMenuEntry);
+            MenuEntries.Add(reloadrateMenuEntry);
             MenuEntries.Add(back);
         }
 
@@ -133,29 +131,29 @@ namespace SkyDiveGame
             // error from the repeated 0.01 steps.
             string newfirerate = "Fire rate: " + Math.Round(10 - GameStateManagementGame.PlayerOneID.PistolFireRate, 2);
             string newreloadrate = "Reload rate: " + Math.Round(GameStateManagementGame.PlayerOneID.PistolReloadRate, 2);
-            int r_clipcap;
-            float r_fireratereload;
-            int r_damage;
+            int newClipCapacity;
+            float newRate;
+            int newDamage;
 
             // Only the selected stat gets a preview of its next value and cost.
             switch (selectedEntry)
             {
                 case (0): // clip capacity
-                    r_clipcap = GameStateManagementGame.PlayerOneID.PistolClipCapacity + 1;
-                    newclipcap += " = > " + r_clipcap + " (" + upgrade_cost + " XP)";
+                    newClipCapacity = GameStateManagementGame.PlayerOneID.PistolClipCapacity + 1;
+                    newclipcap += " = > " + newClipCapacity + " (" + upgrade_cost + " XP)";
                     break;
                 case (1):// fire rate
                     // Preview after one purchase: 0.25 becomes 0.24, shown as 9.76.
-                    r_fireratereload = 10 - GameStateManagementGame.PlayerOneID.PistolFireRate + 0.01f;
-                    newfirerate += " = > " + Math.Round(r_fireratereload, 2) + " (" + upgrade_cost + " XP)";;
+                    newRate = 10 - GameStateManagementGame.PlayerOneID.PistolFireRate + 0.01f;
+                    newfirerate += " = > " + Math.Round(newRate, 2) + " (" + upgrade_cost + " XP)";
                     break;
                 case (2): // damage
-                    r_damage = GameStateManagementGame.PlayerOneID.PistolDamage + 1;
-                    newdamage += " = > " + r_damage + " (" + upgrade_cost + " XP)";
+                    newDamage = GameStateManagementGame.PlayerOneID.PistolDamage + 1;
+                    newdamage += " = > " + newDamage + " (" + upgrade_cost + " XP)";
                     break;
                 case (3): // reload rate
-                    r_fireratereload = GameStateManagementGame.PlayerOneID.PistolReloadRate - 0.01f;
-                    newreloadrate += " = > " + Math.Round(r_fireratereload, 2) + " (" + upgrade_cost + " XP)";
+                    newRate = GameStateManagementGame.PlayerOneID.PistolReloadRate - 0.01f;
+                    newreloadrate += " = > " + Math.Round(newRate, 2) + " (" + upgrade_cost + " XP)";
                     break;
             }
 

@@ -19,10 +19,10 @@ namespace SkyDiveGame
          public SubmachineUpgradeScreen(): base("H&K MP5 Upgrades")
         {
             MenuEntry back = new MenuEntry("Back");
-            MenuEntry clip_capacity = new MenuEntry("Magazine capacity");
-            MenuEntry fire_rate = new MenuEntry("Fire rate");
-            MenuEntry damage_ = new MenuEntry("Damage");
-            MenuEntry reload_rate = new MenuEntry("Reload rate");
+            MenuEntry clipMenuEntry = new MenuEntry("Magazine capacity");
+            MenuEntry firerateMenuEntry = new MenuEntry("Fire rate");
+            MenuEntry damageMenuEntry = new MenuEntry("Damage");
+            MenuEntry reloadrateMenuEntry = new MenuEntry("Reload rate");
             // These blank entries hold the live stat lines, refreshed every Update.
             clipcap = new MenuEntry("");
             firerate = new MenuEntry("");
@@ -36,15 +36,15 @@ namespace SkyDiveGame
 
             back.Selected += OnCancel;
 
-            clip_capacity.Selected += SubClipSelected;
-            fire_rate.Selected += SubFirerateSelected;
-            damage_.Selected += SubDamageSelected;
-            reload_rate.Selected += SubReloadrateSelected;
+            clipMenuEntry.Selected += SubClipSelected;
+            firerateMenuEntry.Selected += SubFirerateSelected;
+            damageMenuEntry.Selected += SubDamageSelected;
+            reloadrateMenuEntry.Selected += SubReloadrateSelected;
             
-            MenuEntries.Add(clip_capacity);
-            MenuEntries.Add(fire_rate);
-            MenuEntries.Add(damage_);
-            MenuEntries.Add(reload_rate);
+            MenuEntries.Add(clipMenuEntry);
+            MenuEntries.Add(firerateMenuEntry);
+            MenuEntries.Add(damageMenuEntry);
+            MenuEntries.Add(reloadrateMenuEntry);
             MenuEntries.Add(back);
         }
 
@@ -123,25 +123,25 @@ namespace SkyDiveGame
             switch (selectedEntry)
             {
                 case (int)GameStateManagementGame.Submachine.CLIPCAPACITY:
-                    int temp = GameStateManagementGame.PlayerOneID.SubmachineClipCapacity + 1;
-                    clipcapupdate += " = > " + temp + " (" + upgrade_cost + " XP)";
+                    int newClipCapacity = GameStateManagementGame.PlayerOneID.SubmachineClipCapacity + 1;
+                    clipcapupdate += " = > " + newClipCapacity + " (" + upgrade_cost + " XP)";
                     break;
 
                 case (int)GameStateManagementGame.Submachine.FIRERATE:
                     // Preview of the shown fire rate after one purchase, e.g. a stored 9.5 shows
                     // 0.5 now and 0.51 after.
-                    float temp2 = 10.0f - GameStateManagementGame.PlayerOneID.SubmachineFireRate + 0.01f;
-                    firerateupdate += " = > " + Math.Round(temp2, 2) + " (" + upgrade_cost + " XP)";
+                    float newFireRate = 10.0f - GameStateManagementGame.PlayerOneID.SubmachineFireRate + 0.01f;
+                    firerateupdate += " = > " + Math.Round(newFireRate, 2) + " (" + upgrade_cost + " XP)";
                     break;
 
                 case (int)GameStateManagementGame.Submachine.DAMAGE:
-                    int temp3 = GameStateManagementGame.PlayerOneID.SubmachineDamage + 1;
-                    damageupdate += " = > " + temp3 + " (" + upgrade_cost + " XP)";
+                    int newDamage = GameStateManagementGame.PlayerOneID.SubmachineDamage + 1;
+                    damageupdate += " = > " + newDamage + " (" + upgrade_cost + " XP)";
                     break;
 
                 case (int)GameStateManagementGame.Submachine.RELOADRATE:
-                    float temp4 = GameStateManagementGame.PlayerOneID.SubmachineReloadRate - 0.01f;
-                    reloadrateupdate += " = > " + Math.Round(temp4, 2) + " (" + upgrade_cost + " XP)";
+                    float newReloadRate = GameStateManagementGame.PlayerOneID.SubmachineReloadRate - 0.01f;
+                    reloadrateupdate += " = > " + Math.Round(newReloadRate, 2) + " (" + upgrade_cost + " XP)";
                     break;
 
             }

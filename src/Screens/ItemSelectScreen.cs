@@ -51,13 +51,13 @@ namespace SkyDiveGame.Screens
             switch (slotIndex)
             {
                 case 1:
-                    GameStateManagementGame.PlayerOneID.SlotOne = -1;
+                    GameStateManagementGame.PlayerOneID.SlotOne = (int)ItemId.empty;
                     break;
                 case 2:
-                    GameStateManagementGame.PlayerOneID.SlotTwo = -1;
+                    GameStateManagementGame.PlayerOneID.SlotTwo = (int)ItemId.empty;
                     break;
                 case 3:
-                    GameStateManagementGame.PlayerOneID.SlotThree = -1;
+                    GameStateManagementGame.PlayerOneID.SlotThree = (int)ItemId.empty;
                     break;
             }
             ExitScreen();
@@ -67,13 +67,13 @@ namespace SkyDiveGame.Screens
             switch (slotIndex)
             {
                 case 1:
-                    GameStateManagementGame.PlayerOneID.SlotOne = 0;
+                    GameStateManagementGame.PlayerOneID.SlotOne = (int)ItemId.healthPack;
                     break;
                 case 2:
-                    GameStateManagementGame.PlayerOneID.SlotTwo = 0;
+                    GameStateManagementGame.PlayerOneID.SlotTwo = (int)ItemId.healthPack;
                     break;
                 case 3:
-                    GameStateManagementGame.PlayerOneID.SlotThree = 0;
+                    GameStateManagementGame.PlayerOneID.SlotThree = (int)ItemId.healthPack;
                     break;
             }
             ExitScreen();
@@ -83,13 +83,13 @@ namespace SkyDiveGame.Screens
             switch (slotIndex)
             {
                 case 1:
-                    GameStateManagementGame.PlayerOneID.SlotOne = 1;
+                    GameStateManagementGame.PlayerOneID.SlotOne = (int)ItemId.healthBoost;
                     break;
                 case 2:
-                    GameStateManagementGame.PlayerOneID.SlotTwo = 1;
+                    GameStateManagementGame.PlayerOneID.SlotTwo = (int)ItemId.healthBoost;
                     break;
                 case 3:
-                    GameStateManagementGame.PlayerOneID.SlotThree = 1;
+                    GameStateManagementGame.PlayerOneID.SlotThree = (int)ItemId.healthBoost;
                     break;
             }
             ExitScreen();
@@ -99,13 +99,13 @@ namespace SkyDiveGame.Screens
             switch (slotIndex)
             {
                 case 1:
-                    GameStateManagementGame.PlayerOneID.SlotOne = 3;
+                    GameStateManagementGame.PlayerOneID.SlotOne = (int)ItemId.forceField;
                     break;
                 case 2:
-                    GameStateManagementGame.PlayerOneID.SlotTwo = 3;
+                    GameStateManagementGame.PlayerOneID.SlotTwo = (int)ItemId.forceField;
                     break;
                 case 3:
-                    GameStateManagementGame.PlayerOneID.SlotThree = 3;
+                    GameStateManagementGame.PlayerOneID.SlotThree = (int)ItemId.forceField;
                     break;
             }
             ExitScreen();
@@ -115,13 +115,13 @@ namespace SkyDiveGame.Screens
             switch (slotIndex)
             {
                 case 1:
-                    GameStateManagementGame.PlayerOneID.SlotOne = 2;
+                    GameStateManagementGame.PlayerOneID.SlotOne = (int)ItemId.extraAmmo;
                     break;
                 case 2:
-                    GameStateManagementGame.PlayerOneID.SlotTwo = 2;
+                    GameStateManagementGame.PlayerOneID.SlotTwo = (int)ItemId.extraAmmo;
                     break;
                 case 3:
-                    GameStateManagementGame.PlayerOneID.SlotThree = 2;
+                    GameStateManagementGame.PlayerOneID.SlotThree = (int)ItemId.extraAmmo;
                     break;
             }
             ExitScreen();

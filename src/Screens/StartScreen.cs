@@ -86,7 +86,7 @@ namespace SkyDiveGame.Screens
             }
         }
 
-        private void SignInPlayer(PlayerIndex e)
+        private void SignInPlayer(PlayerIndex playerIndex)
         {
             if (!Guide.IsVisible)
             {

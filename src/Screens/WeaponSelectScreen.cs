@@ -9,17 +9,17 @@ namespace SkyDiveGame.Screens
         {
             // Entry order sets the slot index. The handlers below assign slots 0, 1 and 2,
             // matching the entry indices used by SelectedEntry.
-            MenuEntry mW1 = new MenuEntry("Glock 17");
-            MenuEntry mW2 = new MenuEntry("Barrett M95");
-            MenuEntry mW3 = new MenuEntry("H&K MP5");
+            MenuEntry pistolMenuEntry = new MenuEntry("Glock 17");
+            MenuEntry rifleMenuEntry = new MenuEntry("Barrett M95");
+            MenuEntry submachineMenuEntry = new MenuEntry("H&K MP5");
 
-            mW1.Selected += PistolSelect;
-            mW2.Selected += RifleSelect;
-            mW3.Selected += SubmachineSelect;
+            pistolMenuEntry.Selected += PistolSelect;
+            rifleMenuEntry.Selected += RifleSelect;
+            submachineMenuEntry.Selected += SubmachineSelect;
 
-            MenuEntries.Add(mW1);
-            MenuEntries.Add(mW2);
-            MenuEntries.Add(mW3);
+            MenuEntries.Add(pistolMenuEntry);
+            MenuEntries.Add(rifleMenuEntry);
+            MenuEntries.Add(submachineMenuEntry);
 
             // Highlights the current weapon, so weaponID must be 0 to 2.
             SelectedEntry = weaponID;
@@ -27,19 +27,19 @@ namespace SkyDiveGame.Screens
 
         protected void PistolSelect(object sender, PlayerIndexEventArgs e)
         {
-            GameStateManagementGame.PlayerOneID.GunSlot = 0;
+            GameStateManagementGame.PlayerOneID.GunSlot = (int)GunType.Pistol;
             ExitScreen();
         }
 
         protected void RifleSelect(object sender, PlayerIndexEventArgs e)
         {
-            GameStateManagementGame.PlayerOneID.GunSlot = 1;
+            GameStateManagementGame.PlayerOneID.GunSlot = (int)GunType.Rifle;
             ExitScreen();
         }
 
         protected void SubmachineSelect(object sender, PlayerIndexEventArgs e)
         {
-            GameStateManagementGame.PlayerOneID.GunSlot = 2;
+            GameStateManagementGame.PlayerOneID.GunSlot = (int)GunType.SubMachine;
             ExitScreen();
         }
 

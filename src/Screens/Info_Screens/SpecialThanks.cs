@@ -37,9 +37,9 @@ namespace SkyDiveGame.Screens.Info_Screens
 
             int count = 0;
 
-            foreach (string credit in specialString)
+            foreach (string line in specialString)
             {
-                MenuEntry m = new MenuEntry(credit);
+                MenuEntry m = new MenuEntry(line);
                 // Only sub-text lines get the fixed sub-text colour. Headings and blank lines keep
                 // the default interpolating colour.
                 if (specialColor[count++] == BriefingMessages.InstructionSubText)
