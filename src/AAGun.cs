@@ -32,7 +32,7 @@ namespace SkyDiveGame
             base.Update(elapsedTime);
 
             time += elapsedTime;
-            float fireRate;
+            float timeSinceLastFire;
             Vector2 dir;
 
             switch (state)
@@ -41,8 +41,8 @@ namespace SkyDiveGame
                     {
                         // Time since the last shot. Shots are spaced more than 300 units of
                         // elapsed time apart.
-                        fireRate = time - timeOfLastFire;
-                        if (fireRate > bulletFireRate)
+                        timeSinceLastFire = time - timeOfLastFire;
+                        if (timeSinceLastFire > bulletFireRate)
                         {
                             DirectionFromAngle(out dir);
 

@@ -118,7 +118,7 @@ namespace SkyDiveGame
 
             // The frame advances only on every totalDelay-th call. A delay of 3 moves on calls 3,
             // 6, 9 and so on.
-            if ((currentDelay = (currentDelay + 1)) % totalDelay == 0)
+            if (++currentDelay % totalDelay == 0)
             {
                 // Look if the reverse mode is on, if so decrement
                 // currentFrame by 1

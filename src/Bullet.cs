@@ -53,7 +53,7 @@ namespace SkyDiveGame
             if ((TTL < 0) || (position.Y >= 100.0f))
                 alive = false;
 
-            float gravity = Environment.gravity, thrst = thrust;
+            float gravity = Environment.gravity;
             Vector2 wind = Environment.wind;
 
             float liftOffsetGravity = gravity - lift;
@@ -63,7 +63,7 @@ namespace SkyDiveGame
 
             // The 0.999 factor bleeds off a tenth of a percent of horizontal speed each update.
             velocity.X = velocity.X * 0.999f + acceleration.X + wind.X * time;
-            acceleration.X += thrst; 
+            acceleration.X += thrust;
 
             Velocity = velocity;
             position.Y += velocity.Y;

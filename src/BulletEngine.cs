@@ -39,16 +39,16 @@ namespace SkyDiveGame
         }
 
         #region Public methods
-        public static void Add( Vector2 position, Vector2 speed, Sounds sound, int ownderID ) {
+        public static void Add( Vector2 position, Vector2 speed, Sounds sound, int ownerID ) {
 
-            Bullet b = new Bullet( position, ref texture, speed, ownderID );
+            Bullet b = new Bullet( position, ref texture, speed, ownerID );
             bullets.Add( b );
 
             // Enemy shots also play a positional sound. PlayerAdd skips the sound.
             SoundEngine.AddSound( position, speed, sound, true );
         }
-        public static void PlayerAdd( Vector2 position, Vector2 speed, int ownderID ) {
-            Bullet b = new Bullet( position, ref texture, speed, ownderID );
+        public static void PlayerAdd( Vector2 position, Vector2 speed, int ownerID ) {
+            Bullet b = new Bullet( position, ref texture, speed, ownerID );
             bullets.Add( b );
         }
         public void Clear() {

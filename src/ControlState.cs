@@ -33,7 +33,7 @@ namespace SkyDiveGame
             // ControllingPlayerIndex must have a value before construction, or .Value throws.
             gamepadState = GamePad.GetState(GameStateManagementGame.ControllingPlayerIndex.Value, GamePadDeadZone.None);
             lastGamepadState = gamepadState;
-            random = new System.Random();
+            random = new Random();
             screenHalfWidth = 960;
             screenHalfHeight = 540;
         }

@@ -156,7 +156,7 @@ namespace SkyDiveGame
         /// </summary>
         public void CollisionDetection(ref BulletEngine bulletEngine, ref Player player)
         {
-            List<Bullet> bullets = new List<Bullet>();
+            List<Bullet> bullets;
             bulletEngine.List(out bullets);
             int bulletCount = bullets.Count;
             int characterCount = sortedObjects.Count;
@@ -262,7 +262,7 @@ namespace SkyDiveGame
                     Vector2.DistanceSquared(ref explosionPosition, ref paratrooperPosition, out distanceSquared);
 
                     if (distanceSquared < explosionRadiusSquared)
-                        paratrooper.Hit(((float)(1 - distanceSquared / explosionRadiusSquared)) * explosionDamage);
+                        paratrooper.Hit((1 - distanceSquared / explosionRadiusSquared) * explosionDamage);
                 }
             }
         }
@@ -323,20 +323,20 @@ namespace SkyDiveGame
 
                 // Squared distances start at 1,000,000 (a distance of 1000), so anything farther
                 // away is never assigned. An old target is kept when none is found in range.
-                float distance = 1000000;
-                float distance2 = 1000000;
-                int nearestIndex = -1;
-                int nearestIndex2 = -1;
+                float friendlyDistance = 1000000;
+                float hostileDistance = 1000000;
+                int nearestFriendlyIndex = -1;
+                int nearestHostileIndex = -1;
 
                 int team = sortedObjects[i].Team;
-                int team2;
+                int hostileTeam;
                 switch (team)
                 {
                     case 0:
-                        team2 = 1;
+                        hostileTeam = 1;
                         break;
                     case 1:
-                        team2 = 0;
+                        hostileTeam = 0;
                         break;
                     default:
                         continue;
@@ -356,34 +356,34 @@ namespace SkyDiveGame
 
                     if (team == nextTeam)
                     {
-                        if (nextDistance < distance)
+                        if (nextDistance < friendlyDistance)
                         {
-                            distance = nextDistance;
-                            nearestIndex = j;
+                            friendlyDistance = nextDistance;
+                            nearestFriendlyIndex = j;
                         }
                     }
                     // If hostile team
-                    else if (team2 == nextTeam)
+                    else if (hostileTeam == nextTeam)
                     {
-                        if (nextDistance < distance2)
+                        if (nextDistance < hostileDistance)
                         {
-                            distance2 = nextDistance;
-                            nearestIndex2 = j;
+                            hostileDistance = nextDistance;
+                            nearestHostileIndex = j;
                         }
                     }
                 }
 
                 // Assign nearest friendly
-                if (nearestIndex != -1)
+                if (nearestFriendlyIndex != -1)
                 {
-                    Paratrooper nextParatrooper = sortedObjects[nearestIndex];
+                    Paratrooper nextParatrooper = sortedObjects[nearestFriendlyIndex];
                     sortedObjects[i].SetFriendlyTarget(ref nextParatrooper);
                 }
 
                 // Assign nearest hostile
-                if (nearestIndex2 != -1)
+                if (nearestHostileIndex != -1)
                 {
-                    Paratrooper nextParatrooper = sortedObjects[nearestIndex2];
+                    Paratrooper nextParatrooper = sortedObjects[nearestHostileIndex];
                     sortedObjects[i].SetHostileTarget(ref nextParatrooper);
                 }
             }

@@ -321,14 +321,12 @@ namespace SkyDiveGame {
             velocity.Y += acceleration.Y + wind.Y;
             acceleration.Y += gravityAccel;
 
-            float horizontalForce = thrust;
-
             // Horizontal speed decays by 0.1% per update; only the X part of wind is scaled by
             // time.
             velocity.X = (velocity.X*0.999f) + acceleration.X + wind.X*time;
 
 
-            acceleration.X += horizontalForce;
+            acceleration.X += thrust;
 
             Velocity = velocity;
             position.Y += velocity.Y;

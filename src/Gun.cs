@@ -83,7 +83,7 @@ namespace SkyDiveGame
 
 		public bool Fire(Vector2 position, Vector2 speed, Vector2 direction)
 		{
-            bool __shotFired = false;
+            bool shotFired = false;
             // Sounds are throttled to at most one every 0.1 time units even when fireRate is
             // smaller.
             soundRate = Math.Max(0.1f,fireRate); //this is so the sounds don't overlap if the gun is playing a full auto
@@ -98,7 +98,7 @@ namespace SkyDiveGame
                     // result depends on the length of direction.
                     BulletEngine.PlayerAdd(position, speed + direction*100, ID);
                     currentClip--;
-                    __shotFired = true;
+                    shotFired = true;
                     if (timeSinceLastSound > soundRate)
                     {
                         SoundEngine.AddSound(position, speed + direction * 100, Sounds.FletcherFire, true);
@@ -115,7 +115,7 @@ namespace SkyDiveGame
 				timeSinceLastShot=0;
 			}
 
-            return __shotFired;
+            return shotFired;
 		}
 
         /// <summary>
@@ -132,9 +132,9 @@ namespace SkyDiveGame
             {
                 // Example: capacity 12, clip 5 and ammo 4 give diff 7 > 4, so the clip becomes 9
                 // and ammo 0.
-                int __diff = clipCapacity - currentClip;
+                int diff = clipCapacity - currentClip;
                 //if there's less than the diff in ammo
-                if (__diff > currentAmmo)
+                if (diff > currentAmmo)
                 {
                     currentClip += currentAmmo;
                     currentAmmo = 0; //they're out of ammo now
@@ -142,8 +142,8 @@ namespace SkyDiveGame
                 //if there's AT LEAST the full diff in ammo
                 else
                 {
-                    currentClip += __diff;
-                    currentAmmo -= __diff;
+                    currentClip += diff;
+                    currentAmmo -= diff;
                 }
 
                 timeSinceLastReload = 0.0f;

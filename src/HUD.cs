@@ -62,7 +62,7 @@ namespace SkyDiveGame
         List<Texture2D> HUDIcons;
 
         Rectangle HUDrect;
-        Rectangle reticlRect;
+        Rectangle reticleRect;
 
         Rectangle itemRectangle = new Rectangle( 0, 0, 64, 64 );
 
@@ -119,7 +119,7 @@ namespace SkyDiveGame
             int ypos = GameStateManagementGame.needsRescaling ? 50 : 10;
             int offsetx = 0;
 
-            reticlRect = new Rectangle( 0, 0, 3, 3 );
+            reticleRect = new Rectangle( 0, 0, 3, 3 );
             HUDrect = new Rectangle( 0, 0, 242, 124 );
 
             // The item slots are laid out from right to left in steps of 69 px: a 64 px icon plus
@@ -189,7 +189,7 @@ namespace SkyDiveGame
                 // draw reticle
                 Vector2 pos = playerPos + offset + ( reticlePos * 100 );
 
-                sb.Draw( reticleTexture, pos, reticlRect, Color.White, 0, new Vector2( 0, 0 ), 2, SpriteEffects.None, 0.06f );
+                sb.Draw( reticleTexture, pos, reticleRect, Color.White, 0, new Vector2( 0, 0 ), 2, SpriteEffects.None, 0.06f );
             }
 
             sb.Draw( hudBackground, new Rectangle( GameplayScreen.ScreenWidth - 239, GameStateManagementGame.needsRescaling ? 125 : 85, 242, 124 ), HUDrect, Color.White, 0, new Vector2( 0, 0 ), SpriteEffects.None, 0.6f );
@@ -198,13 +198,13 @@ namespace SkyDiveGame
 
         #region Private methods
         void DrawHealth( ref SpriteBatch sb ) {
-            string s = "Health: " + Math.Round( (double)health );
+            string s = "Health: " + Math.Round( health );
 
             sb.DrawString( font, s, healthPos, Color.Black, 0f, FontOrigin, 1f, SpriteEffects.None, 0.5f );
         }
         void DrawAltitude( ref SpriteBatch sb ) {
             // World units are scaled by 0.1, so 12345 units displays as "1235 m" (1234.5 rounded).
-            string s = "Altitude: " + Math.Round( (double)( altitude * .1f ) ) + " m";
+            string s = "Altitude: " + Math.Round( altitude * .1f ) + " m";
 
             sb.DrawString( font, s, altitudePos, Color.Black, 0, FontOrigin, 1f, SpriteEffects.None, .5f );
         }
@@ -214,10 +214,10 @@ namespace SkyDiveGame
 
             switch ( custom ) {
                 case CustomGuage.Acceleration:
-                    s = "Accel: " + Math.Round( (float)trooper.Acceleration.Y ) + " m/s/s";
+                    s = "Accel: " + Math.Round( trooper.Acceleration.Y ) + " m/s/s";
                     break;
                 case CustomGuage.Velocity:
-                    s = "Velocity: " + Math.Round( (float)trooper.Velocity.Y ) + " m/s";
+                    s = "Velocity: " + Math.Round( trooper.Velocity.Y ) + " m/s";
                     break;
                 case CustomGuage.GForce:
 
@@ -226,7 +226,7 @@ namespace SkyDiveGame
                     // "2.0 g". The sign is written apart, as n is 0 for -1 < g < 0.
                     float g = trooper.Acceleration.Y / Environment.trueGravity;
                     int n = (int)g;
-                    int a = Math.Abs( (int)Math.Round( (double)( ( g - n ) * 10 ) ) );
+                    int a = Math.Abs( (int)Math.Round( ( g - n ) * 10 ) );
                     if ( a == 10 ) {
                         n += Math.Sign( g );
                         a = 0;

@@ -224,8 +224,8 @@ namespace SkyDiveGame
         /// </summary>
         private void DirectionFromAngle()
         {
-            direction.X = (float)Math.Sin((double)angle);
-            direction.Y = (float)Math.Cos((double)angle);
+            direction.X = (float)Math.Sin(angle);
+            direction.Y = (float)Math.Cos(angle);
             direction.Normalize();
         }
 

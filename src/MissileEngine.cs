@@ -84,10 +84,10 @@ namespace SkyDiveGame
         {
             if (missileList.Count < maxMissiles)
             {
-                FallingObject fo = (FallingObject)target;
-                Missile temp = new Missile(position, velocity, direction, launched);                
-                temp.SetTarget(ref fo);
-                missileList.Add(temp);
+                FallingObject fo = target;
+                Missile missile = new Missile(position, velocity, direction, launched);                
+                missile.SetTarget(ref fo);
+                missileList.Add(missile);
                 if (launched)
                     SoundEngine.AddSound(position, velocity, Sounds.MissileLaunch, true);
             }
@@ -99,14 +99,14 @@ namespace SkyDiveGame
         public void GetLastMissile(out Missile missile)
         {
             if (missileList.Count > 0)
-                missile = missileList[(missileList.Count - 1)];
+                missile = missileList[missileList.Count - 1];
             else
                 missile = null;
         }
 
         public void SetAllTargets<T>(ref T target) where T : FallingObject
         {
-            FallingObject fo = (FallingObject)target;
+            FallingObject fo = target;
             foreach (Missile m in missileList)          
                 m.SetTarget(ref fo);            
         }
@@ -121,7 +121,7 @@ namespace SkyDiveGame
                 return;
 
             int i = -1;
-            int deadmissiles = -1;
+            int lastDeadMissile = -1;
 
             foreach (Missile m in missileList)
             {
@@ -161,18 +161,18 @@ namespace SkyDiveGame
                             ExplosionEngine.Add(m.Position,ExplosionType.Large);                            
                             // Pre-increment makes the first stored index 0, because the counter
                             // starts at -1.
-                            deadMissiles[++deadmissiles] = i;
+                            deadMissiles[++lastDeadMissile] = i;
                             break;
 
                     }
                 }
                 else                                    
-                    deadMissiles[++deadmissiles] = i;                
+                    deadMissiles[++lastDeadMissile] = i;                
             }
 
             // Indices are removed from highest to lowest so earlier removals don't shift the ones
             // still waiting.
-            for (int k = deadmissiles; k >= 0; k--)
+            for (int k = lastDeadMissile; k >= 0; k--)
                 missileList.RemoveAt(deadMissiles[k]);
                         
         }
