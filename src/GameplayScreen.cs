@@ -16,7 +16,7 @@ namespace SkyDiveGame
     /// </summary>
     internal class GameplayScreen : GameScreen
     {
-        // Background Hardwareread constants
+        // Background scroll constants
         private const float bgDifferential = .5f;
         /// <summary>
         /// Each speed is half the one before it, so every deeper background layer scrolls at half
@@ -81,7 +81,7 @@ namespace SkyDiveGame
         /// </summary>
         public static readonly float atmosphereBoundary = -1200000f;
 
-        #region SpriteSheet Hardwareread constants
+        #region SpriteSheet areas
 
         // Sprite Sheet
         protected Texture2D fullSpriteSheetTexture;
@@ -376,12 +376,12 @@ namespace SkyDiveGame
             // sample texel centres.
             halfPixel.X = 0.5f / ScreenWidth;
             halfPixel.Y = 0.5f / ScreenHeight;
-            aspectRatio = (float)ScreenWidth / (float)ScreenHeight;
+            aspectRatio = (float)ScreenWidth / ScreenHeight;
 
             viewEngine = new ViewEngine(ScreenManager.Game);
 
-            horizon.X = (int)ScreenWidth / 2;
-            horizon.Y = (int)ScreenHeight / 4;
+            horizon.X = ScreenWidth / 2;
+            horizon.Y = ScreenHeight / 4;
 
             // Load Camera
             mainCamera = new Camera(Vector2.Zero, 0.1f, ScreenWidth, ScreenHeight);
@@ -565,9 +565,9 @@ namespace SkyDiveGame
                 int uy = random.Next(0, ScreenHeight);
                 // Raising the value to the fourth power makes most stars dim and only a few
                 // bright.
-                float bai = (float)random.NextDouble();
-                bai *= bai;
-                bai *= bai;
+                float starIntensity = (float)random.NextDouble();
+                starIntensity *= starIntensity;
+                starIntensity *= starIntensity;
 
                 // Covers a 13x13 patch around the star, so |x| and |y| stay at most 6 and within
                 // the falloff table.
@@ -587,7 +587,7 @@ namespace SkyDiveGame
                             Color pastcolor = cbuffer[index];
                             float pastbrightness = bbuffer[index];
 
-                            float brightness = bai * falloffs[Math.Abs(Math.Min(x2, y2)) + ((Math.Abs(Math.Max(x2, y2))) << 1)];
+                            float brightness = starIntensity * falloffs[Math.Abs(Math.Min(x2, y2)) + ((Math.Abs(Math.Max(x2, y2))) << 1)];
 
                             Color newcolor = basecolor * brightness;
 
@@ -762,18 +762,18 @@ namespace SkyDiveGame
             base.Update(gameTime, otherScreenHasFocus, false);
 
             // Uses the whole milliseconds of the frame time, whole seconds included.
-            immediateTime = (float)(int)gameTime.ElapsedGameTime.TotalMilliseconds / 1000f;
+            immediateTime = (int)gameTime.ElapsedGameTime.TotalMilliseconds / 1000f;
 
             // Gradually fade in or out depending on whether we are covered by the pause screen.
             if (coveredByOtherScreen)
             {
                 // Moves 1/32 of the way per frame, so a full fade takes 32 frames.
-                pauseAlpha = Math.Min(pauseAlpha + bgSpeed5, 1);
+                pauseAlpha = Math.Min(pauseAlpha + 1f / 32, 1);
                 gameState = GameState.Paused;
             }
             else
             {
-                pauseAlpha = Math.Max(pauseAlpha - bgSpeed5, 0);
+                pauseAlpha = Math.Max(pauseAlpha - 1f / 32, 0);
                 gameState = GameState.Running;
             }
 
@@ -811,12 +811,12 @@ namespace SkyDiveGame
                 #endregion
 
                 #region Check for death/end of mission
-                int cmp = 0;
+                int completed = 0;
                 bool failed = false;
                 foreach (Objective objective in objectives)
                 {
                     if (objective.IsComplete())
-                        cmp++;
+                        completed++;
                     if (objective.IsFailed())
                         failed = true;
                     // The status is read before Update, so a change shows up one frame later.
@@ -825,7 +825,7 @@ namespace SkyDiveGame
 
                 // endMissionTime is only decreased once the other checks pass, by the frame's
                 // milliseconds.
-                if (cmp == objectivesRequiredForComplete && player.GetAltitude() == 0f && (endMissionTime -= (int)gameTime.ElapsedGameTime.TotalMilliseconds) < 0)
+                if (completed == objectivesRequiredForComplete && player.GetAltitude() == 0f && (endMissionTime -= (int)gameTime.ElapsedGameTime.TotalMilliseconds) < 0)
                 {
                     SoundEngine.Clear();
                     player.AddExperience((int)((levelExperience * player.TotalHealth) / 100f));
@@ -838,7 +838,7 @@ namespace SkyDiveGame
 
                 // Reaching ground level (Y > -1) without the required objectives counts as
                 // failure, as do a failed objective and zero health.
-                if (failed || (player != null && player.TotalHealth == 0f) || (cmp != objectivesRequiredForComplete && player.Position.Y > -1))
+                if (failed || (player != null && player.TotalHealth == 0f) || (completed != objectivesRequiredForComplete && player.Position.Y > -1))
                 {
                     failedTime += immediateTime;
                 }
@@ -967,21 +967,21 @@ namespace SkyDiveGame
             #region Queue Dequeueing and assignment
             if (dialogueTextQueue.Count > 0) //Checks that there is something to read
             {
-                DialogueStruct tmp = dialogueTextQueue.Dequeue();
-                if (tmp.ModuleID == TextModuleID.Custom)
+                DialogueStruct line = dialogueTextQueue.Dequeue();
+                if (line.ModuleID == TextModuleID.Custom)
                 {
                     // Position (-1,-1) asks for the text to follow an entity. It is converted to
                     // screen space by adding the camera position.
-                    if (customTextPositionIndex >= 0 && tmp.Position == -Vector2.One)
+                    if (customTextPositionIndex >= 0 && line.Position == -Vector2.One)
                     {
                         Vector2 position = env.Element(customTextPositionIndex).Position + mainCamera.Position;
-                        TextEngine.AddCustom(tmp.Text, position);
+                        TextEngine.AddCustom(line.Text, position);
                     }
                     else
-                        TextEngine.AddCustom(tmp.Text, tmp.Position);
+                        TextEngine.AddCustom(line.Text, line.Position);
                 }
                 else
-                    TextEngine.Add(tmp.Text, tmp.ModuleID);
+                    TextEngine.Add(line.Text, line.ModuleID);
 
                 linesShown++;
             }
@@ -1011,13 +1011,13 @@ namespace SkyDiveGame
             Viewport view;
             RenderTarget2D semifinalRT;
 
-            int width = 0;
+            int viewFlags = 0;
 
             // Bit 0 of the returned flags says whether the mid view has a render target to draw
             // into.
-            width |= viewEngine.GetRenderTarget(ViewPosition.Mid, out semifinalRT, out view);
+            viewFlags |= viewEngine.GetRenderTarget(ViewPosition.Mid, out semifinalRT, out view);
 
-            if ((width & 0x01) == 0x01) DrawScene(ref semifinalRT, ref mainCamera, ref spriteBatch);
+            if ((viewFlags & 0x01) == 0x01) DrawScene(ref semifinalRT, ref mainCamera, ref spriteBatch);
 
             if (GameStateManagementGame.needsRescaling)
             {
@@ -1029,7 +1029,7 @@ namespace SkyDiveGame
             }
 
             spriteBatch.Begin();
-            if ((width & 0x01) == 0x01) spriteBatch.Draw(semifinalRT, view.Bounds, Color.White);
+            if ((viewFlags & 0x01) == 0x01) spriteBatch.Draw(semifinalRT, view.Bounds, Color.White);
 
             foreach (Objective objective in objectives)
                 objective.Draw(ref spriteBatch, ref gameFont);
@@ -1121,20 +1121,20 @@ namespace SkyDiveGame
             finalCombineEffect.CurrentTechnique = finalCombineEffect.Techniques[0];
             finalCombineEffect.Parameters["ScreenTexture"].SetValue(diffuseRT);
 
-            float effectcal = player.GForceEffect;
+            float tunnelAmount = player.GForceEffect;
 
             // At zero health the tunnel effect is forced to its full value of 1.
             if (player.TotalHealth == 0f)
-                effectcal = 1f;
+                tunnelAmount = 1f;
 
-            finalCombineEffect.Parameters["TunnelAmount"].SetValue(effectcal);
+            finalCombineEffect.Parameters["TunnelAmount"].SetValue(tunnelAmount);
 
             finalCombineEffect.Techniques[0].Passes[0].Apply();
             quadRenderer.Render(Vector2.One * -1, Vector2.One);
 
 
 
-            //ADDED GOD RAYS
+            // God rays
             if (addGodRays)
             {
                 graphicsDevice.SetRenderTarget(semiFinalRT);

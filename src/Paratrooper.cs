@@ -228,15 +228,15 @@ namespace SkyDiveGame
         }
         public override void Update(float time)
         {
-            bool chuteNeedsUpdate;
+            bool holdChuteFrame;
             // The chute frame advances only every chuteFrameDelay ticks while the chute is open,
             // and stops at the last frame (index 4).
             if (chuteIsOpen && (++chuteDelay) % chuteFrameDelay == 0)
-                 chuteNeedsUpdate = chuteFrame >= (totalChuteFrames - 1) ? true : false;
+                 holdChuteFrame = chuteFrame >= totalChuteFrames - 1;
             else
-                 chuteNeedsUpdate = true;
+                 holdChuteFrame = true;
 
-            if (!chuteNeedsUpdate)
+            if (!holdChuteFrame)
                 chuteFrame++;
             chuteAnimation.Update();
             diveAnimation.Update();
@@ -247,29 +247,29 @@ namespace SkyDiveGame
             if (attached)
                 return;
 
-            Vector2 _wind = Environment.wind;
+            Vector2 wind = Environment.wind;
 
             // The effective drag term is area × coefficient, summed over this body and every
             // attached Paratrooper. Any attached object that is not a Paratrooper would throw at
             // the cast.
-            float surfaceArea = this.surfaceArea * this.dragCoeff;
+            float dragArea = this.surfaceArea * this.dragCoeff;
             foreach (FallingObject fo in attachedObjects)
             {
                 Paratrooper p = (Paratrooper)fo;
-                surfaceArea += (p.surfaceArea * p.dragCoeff);
+                dragArea += (p.surfaceArea * p.dragCoeff);
             }
 
             // A floor on mass keeps the division by mass below finite.
             mass = Math.Max(0.01f, mass);
             float fluidDensity;
-            if (position.Y < SkyDiveGame.GameplayScreen.atmosphereBoundary)
+            if (position.Y < GameplayScreen.atmosphereBoundary)
                 fluidDensity = spaceDensity;
             else
             {
                 // atmosphereBoundary lies above the ground and has a negative Y, so the ratio
                 // falls from 1 at the boundary to 0 at the ground. Density then rises
                 // quadratically from 0.1 to 1.34 at Y = 0.
-                float densityMult = 1.0f - (position.Y / SkyDiveGame.GameplayScreen.atmosphereBoundary);
+                float densityMult = 1.0f - (position.Y / GameplayScreen.atmosphereBoundary);
                 densityMult *= densityMult;
 
                 fluidDensity = atmosphericBaseDensity + 1.24f * densityMult;
@@ -277,7 +277,7 @@ namespace SkyDiveGame
 
             // Drag only opposes vertical speed, with the sign fixed to negative. This assumes the
             // body is falling in +Y.
-            float drag = -0.5f * fluidDensity * surfaceArea * (velocity.Y * velocity.Y);
+            float drag = -0.5f * fluidDensity * dragArea * (velocity.Y * velocity.Y);
 
             float grav = (Environment.trueGravity - lift) * mass;
             float yForce = grav + drag;
@@ -286,12 +286,10 @@ namespace SkyDiveGame
             velocity.Y += acceleration.Y * time; //integrate acceleration for velocity
 
 
-            float x_speed = thrust;
-
             // Horizontal speed decays by 0.1% per tick, and wind is scaled by time. Acceleration.X
             // is added before thrust accumulates into it, so thrust takes effect one frame later.
-            velocity.X = velocity.X * 0.999f + acceleration.X + _wind.X * time;
-            acceleration.X += x_speed;
+            velocity.X = velocity.X * 0.999f + acceleration.X + wind.X * time;
+            acceleration.X += thrust;
             
 
             Velocity = velocity; //will update the sound AND the velocity
@@ -330,20 +328,20 @@ namespace SkyDiveGame
             if (position.Y == 0)
                 acceleration.Y *= 2.0f;
 
-            float veracity = Math.Abs(gForce);
-            if (veracity > 40f)
+            float gForceMagnitude = Math.Abs(gForce);
+            if (gForceMagnitude > 40f)
             {
                 // Damage per second above 40 g is 50 + (g - 39)². For example, 45 g gives (50 +
                 // 36) × time. Attached bodies take the same amount.
-                float howMuch = (50.0f + (float)Math.Pow((veracity - 39.0f),2)) * time;
+                float damage = (50.0f + (float)Math.Pow((gForceMagnitude - 39.0f),2)) * time;
 
-                health = Math.Max(0, health - howMuch);
+                health = Math.Max(0, health - damage);
 
                 foreach (FallingObject fo in attachedObjects)
                 {
                     Paratrooper p = (Paratrooper)fo;
 
-                    p.health = Math.Max(0, p.health - howMuch);
+                    p.health = Math.Max(0, p.health - damage);
                 }
             }
 
@@ -363,15 +361,15 @@ namespace SkyDiveGame
         /// <summary>
         /// The same as Update, except that in Diving state the drag area is cut to 15%.
         /// </summary>
-        protected void LastLVLUpdate(float time)
+        protected void LastLevelUpdate(float time)
         {
-            bool chuteNeedsUpdate;
+            bool holdChuteFrame;
             if (chuteIsOpen && (++chuteDelay) % chuteFrameDelay == 0)
-                chuteNeedsUpdate = chuteFrame >= (totalChuteFrames - 1) ? true : false;
+                holdChuteFrame = chuteFrame >= totalChuteFrames - 1;
             else
-                chuteNeedsUpdate = true;
+                holdChuteFrame = true;
 
-            if (!chuteNeedsUpdate)
+            if (!holdChuteFrame)
                 chuteFrame++;
             chuteAnimation.Update();
             diveAnimation.Update();
@@ -380,32 +378,31 @@ namespace SkyDiveGame
             if (attached)
                 return;
 
-            Vector2 _wind = Environment.wind;
+            Vector2 wind = Environment.wind;
 
-            float surfaceArea = this.surfaceArea * this.dragCoeff;
+            float dragArea = this.surfaceArea * this.dragCoeff;
             foreach (FallingObject fo in attachedObjects)
             {
                 Paratrooper p = (Paratrooper)fo;
-                surfaceArea += (p.surfaceArea * p.dragCoeff);
+                dragArea += (p.surfaceArea * p.dragCoeff);
             }
 
             mass = Math.Max(0.01f, mass);
             float fluidDensity;
-            if (position.Y < SkyDiveGame.GameplayScreen.atmosphereBoundary)
+            if (position.Y < GameplayScreen.atmosphereBoundary)
                 fluidDensity = spaceDensity;
             else
             {
-                float densityMult = 1.0f - (position.Y / SkyDiveGame.GameplayScreen.atmosphereBoundary);
+                float densityMult = 1.0f - (position.Y / GameplayScreen.atmosphereBoundary);
                 densityMult *= densityMult;
 
                 fluidDensity = atmosphericBaseDensity + 1.24f * densityMult;
             }
 
-            float x = surfaceArea;
             if (fallState == FallingState.Diving)
-                x *= 0.15f;
+                dragArea *= 0.15f;
 
-            float drag = -0.5f * fluidDensity * x * (velocity.Y * velocity.Y);
+            float drag = -0.5f * fluidDensity * dragArea * (velocity.Y * velocity.Y);
 
             float grav = (Environment.trueGravity - lift) * mass;
             float yForce = grav + drag;
@@ -414,10 +411,8 @@ namespace SkyDiveGame
             velocity.Y += acceleration.Y * time; //integrate acceleration for velocity
 
 
-            float x_speed = thrust;
-
-            velocity.X = velocity.X * 0.999f + acceleration.X + _wind.X * time;
-            acceleration.X += x_speed;
+            velocity.X = velocity.X * 0.999f + acceleration.X + wind.X * time;
+            acceleration.X += thrust;
 
 
             Velocity = velocity; //will update the sound AND the velocity
@@ -450,18 +445,18 @@ namespace SkyDiveGame
             if (position.Y == 0)
                 acceleration.Y *= 2.0f;
 
-            float veracity = Math.Abs(gForce);
-            if (veracity > 40f)
+            float gForceMagnitude = Math.Abs(gForce);
+            if (gForceMagnitude > 40f)
             {
-                float howMuch = (50.0f + (float)Math.Pow((veracity - 39.0f), 2)) * time;
+                float damage = (50.0f + (float)Math.Pow((gForceMagnitude - 39.0f), 2)) * time;
 
-                health = Math.Max(0, health - howMuch);
+                health = Math.Max(0, health - damage);
 
                 foreach (FallingObject fo in attachedObjects)
                 {
                     Paratrooper p = (Paratrooper)fo;
 
-                    p.health = Math.Max(0, p.health - howMuch);
+                    p.health = Math.Max(0, p.health - damage);
                 }
             }
 

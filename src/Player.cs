@@ -1,5 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using SkyDiveGame.Text;
 
@@ -50,7 +51,7 @@ namespace SkyDiveGame
         /// Player is built.
         /// </summary>
         public Player(Game game, Vector2 position, Vector2 speed, float mass, ref Texture2D spriteSheet, 
-            ref Texture2D forceFieldTexture, ref Microsoft.Xna.Framework.Content.ContentManager content) : base (ref content, position, speed, mass, ref spriteSheet, ref forceFieldTexture)
+            ref Texture2D forceFieldTexture, ref ContentManager content) : base (ref content, position, speed, mass, ref spriteSheet, ref forceFieldTexture)
         {
             this.game = game;
             control = new ControlState(game);
@@ -300,26 +301,26 @@ namespace SkyDiveGame
             hud.PlayerPos = position;
             hud.Update(time);
 
-            // LastLVLUpdate stands in for the base physics step once UseLastLevelDrag has been
+            // LastLevelUpdate stands in for the base physics step once UseLastLevelDrag has been
             // called.
             if (useLastLevelDrag)
-                LastLVLUpdate(time);
+                LastLevelUpdate(time);
             else
                 base.Update(time);
 
 
 
 
-            // GForce Edit
-            float gforcem = gforces;
-            // Example: 4 g gives gforcem 0.2, which adds 0.04 per second, while recovery drains
+            // G-force effect
+            float scaledGForce = gforces;
+            // Example: 4 g gives scaledGForce 0.2, which adds 0.04 per second, while recovery drains
             // 0.01 per second and grows by 0.01 per second.
-            gforcem *= 0.05f;
+            scaledGForce *= 0.05f;
             // A new peak resets recovery to its slowest rate, so a sustained pull builds the
             // effect before it fades.
-            if (gforcem > gforceEffect)
+            if (scaledGForce > gforceEffect)
                 gforceRecovery = 0.01f;
-            gforceEffect += (gforcem * gforcem) * time;
+            gforceEffect += (scaledGForce * scaledGForce) * time;
             gforceEffect -= gforceRecovery * time;
             gforceRecovery += 0.01f * time;
 
@@ -329,7 +330,7 @@ namespace SkyDiveGame
 
 
 
-            // MELEE EDIT
+            // Melee
             if (meleeTarget != null && meleeTarget.TotalHealth == 0)
             {
                 this.Detach(ref meleeTarget);
@@ -378,7 +379,7 @@ namespace SkyDiveGame
                             }
                             break;
                         #endregion
-                        #region TargeAttached
+                        #region TargetAttached
                         case MeleeState.TargetAttached:
                             if (control.IsMelee())
                             {

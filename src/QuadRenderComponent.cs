@@ -20,11 +20,6 @@ namespace SkyDiveGame
  
         protected override void LoadContent()
         {
-            IGraphicsDeviceService graphicsService =
-                (IGraphicsDeviceService)Game.Services.GetService
-                (typeof(IGraphicsDeviceService));
- 
-
             // Positions are filled in by Render on every call. Only the texture coordinates are
             // fixed here, and Z stays 0.
             verts 
@@ -59,7 +54,7 @@ namespace SkyDiveGame
                 (IGraphicsDeviceService)Game.Services.GetService
                 (typeof(IGraphicsDeviceService));
  
-            GraphicsDevice GraphicsDevice = graphicsService.GraphicsDevice;
+            GraphicsDevice device = graphicsService.GraphicsDevice;
 
             verts[0].Position.X = v2.X;
             verts[0].Position.Y = v1.Y;
@@ -70,7 +65,7 @@ namespace SkyDiveGame
             verts[3].Position.X = v2.X;
             verts[3].Position.Y = v2.Y;
 
-            GraphicsDevice.DrawUserIndexedPrimitives
+            device.DrawUserIndexedPrimitives
                 <VertexPositionTexture>(
                 PrimitiveType.TriangleList,
                 verts, 0, 4,

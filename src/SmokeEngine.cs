@@ -25,7 +25,7 @@ namespace SkyDiveGame
         private static List<Smoke> smokeList;
         private static int[] drawableSmoke;
         private static List<Fire> fireList;
-        private static System.Random random;
+        private static Random random;
 
         private ManualResetEvent mre;
         Texture2D spriteSheetTexture;
@@ -53,13 +53,13 @@ namespace SkyDiveGame
             // at maximumSmokeParticles.
             drawableSmoke = new int[fireTTL * MissileEngine.maxMissiles * MissileEngine.maxSmokeFiller];
             fireList = new List<Fire>();
-            random = new System.Random();
+            random = new Random();
             
             
             spriteSheetTexture = spriteSheet;
             Rectangle portion = GameplayScreen.smokeArea;
-            int halfWidth = (int)(portion.Width * 0.5f); ;
-            int height = (int)(portion.Height);
+            int halfWidth = (int)(portion.Width * 0.5f);
+            int height = portion.Height;
             this.origin.X = (int)(halfWidth * 0.5f);
             this.origin.Y = (int)(height * 0.5f);
             this.frameOne = new Rectangle(portion.X, portion.Y, halfWidth, height);
@@ -70,10 +70,10 @@ namespace SkyDiveGame
   
             // Tables hold fireTTL + 1 entries so index life, which runs from fireTTL down to 0, is
             // always in range.
-            int ttlCalc = fireTTL + 1;
-            whiteSmokeArray = new Color[ttlCalc];
-            fireArray = new Color[ttlCalc];
-            for (int i = 0; i < ttlCalc; i++)
+            int tableLength = fireTTL + 1;
+            whiteSmokeArray = new Color[tableLength];
+            fireArray = new Color[tableLength];
+            for (int i = 0; i < tableLength; i++)
             {
                 // Alpha grows with the square of remaining life, e.g. i = 50 gives 0.5 squared =
                 // 0.25, so smoke fades out faster near the end.
@@ -147,10 +147,10 @@ namespace SkyDiveGame
             int i = 0;
             while (i < smokeTrailCount)
             {
-                Fire sTData = fireList[i];
+                Fire fire = fireList[i];
                 // Post-decrement tests the old life, so a source emits for fireTTL + 1 frames
                 // before it is removed.
-                if (sTData.life-- < 0)
+                if (fire.life-- < 0)
                 {
                     // Index and count step back together so the element shifted into slot i is not
                     // skipped.

@@ -111,7 +111,7 @@ namespace SkyDiveGame
 
         protected override void LoadContent()
         {
-            MediaPlayer.Volume = (float)musicVolume * 0.1f;
+            MediaPlayer.Volume = musicVolume * 0.1f;
             base.LoadContent();
         }
 
@@ -121,14 +121,11 @@ namespace SkyDiveGame
         /// <param name="gameTime"></param>
         public override void Update(GameTime gameTime)
         {
-            float frameTime = (float)gameTime.ElapsedGameTime.TotalMilliseconds;
-
             //update all the sound effect instances
             deadPool.Clear();
             
             // A stopped instance is recorded by index first, because removing it inside the
             // foreach would throw for a modified collection.
-            int instanceCount = soundInstances.Count;
             int instanceIndex = 0;
 
             foreach (SoundEffectInstance instance in soundInstances)
@@ -198,7 +195,7 @@ namespace SkyDiveGame
             currentSongID = song;
             currentSong = songs[(int)song];
 
-            MediaPlayer.Volume = ((float)musicVolume * 0.1f);
+            MediaPlayer.Volume = musicVolume * 0.1f;
             MediaPlayer.Play(currentSong);
             MediaPlayer.IsRepeating = loop;
 
@@ -217,7 +214,7 @@ namespace SkyDiveGame
             currentSongID = song;
             currentSong = songs[(int)song];
 
-            MediaPlayer.Volume = ((float)musicVolume * 0.1f);
+            MediaPlayer.Volume = musicVolume * 0.1f;
             MediaPlayer.Play(currentSong);
             MediaPlayer.IsRepeating = true;
 
@@ -355,7 +352,7 @@ namespace SkyDiveGame
         /// <summary>
         /// Setting the volume also restarts the current song if the player had stopped.
         /// </summary>
-        public static int MusicVolume { get { return musicVolume; } set { musicVolume = value; MediaPlayer.Volume = ((float)musicVolume * 0.1f); if (MediaPlayer.State == MediaState.Stopped) PlaySong(currentSongID, loopSong); } }
+        public static int MusicVolume { get { return musicVolume; } set { musicVolume = value; MediaPlayer.Volume = musicVolume * 0.1f; if (MediaPlayer.State == MediaState.Stopped) PlaySong(currentSongID, loopSong); } }
 
         public static bool MusicLoop { get { return MediaPlayer.IsRepeating; } set { MediaPlayer.IsRepeating = value; } }
 

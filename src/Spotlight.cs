@@ -98,7 +98,7 @@ namespace SkyDiveGame
         FallingObject target;
         public void SetTarget<T>(ref T target) where T : FallingObject
         {
-            this.target = (FallingObject)target;
+            this.target = target;
         }
 
         public virtual void Update(float time)
@@ -128,10 +128,9 @@ namespace SkyDiveGame
 
                             if (dSq < maxRadiusSq)
                             {
-                                float z;
-                                z = Math.Abs(CalculateDirectionDifference());
+                                float difference = Math.Abs(CalculateDirectionDifference());
 
-                                if (z < angleTolerance || z > reverseTolerance) state = SpotLightStatus.Tracking;
+                                if (difference < angleTolerance || difference > reverseTolerance) state = SpotLightStatus.Tracking;
                             }
                         }
                         
@@ -156,15 +155,15 @@ namespace SkyDiveGame
                             break;
                         }
 
-                        float z = CalculateDirectionDifference();
+                        float difference = CalculateDirectionDifference();
 
                         // Limits the turn per update to turnSpeed times time, so the beam eases
                         // onto the target rather than snapping.
-                        float f = turnSpeed * time;
+                        float maxTurn = turnSpeed * time;
 
-                        z = MathHelper.Clamp(z, -f, f);
+                        difference = MathHelper.Clamp(difference, -maxTurn, maxTurn);
 
-                        rotation += z;
+                        rotation += difference;
 
                         break;
                     }

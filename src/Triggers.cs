@@ -13,8 +13,8 @@ namespace SkyDiveGame
     /// </summary>
     class Trigger<T> : GameComponent where T : FallingObject
     {
-        float timeElapse;
-        float distanceTraveled;
+        float timeLeft;
+        float distanceLeft;
         Vector2 waypoint;
         Keys key;
         T traveler;
@@ -36,7 +36,7 @@ namespace SkyDiveGame
 
         public Trigger(TriggerDelegate DelegateAction, Game game, float time) : base(game)
         {
-            timeElapse = time;
+            timeLeft = time;
             triggerType = TriggerType.Timer;            
             this.DelegateAction = DelegateAction;
             this.game = game;
@@ -46,7 +46,7 @@ namespace SkyDiveGame
         public Trigger(TriggerDelegate DelegateAction, Game game, float distance, ref T traveler) : base(game)
         {
             // The distance left to travel; each update takes off the step since the last one.
-            distanceTraveled = distance;
+            distanceLeft = distance;
             this.traveler = traveler;
             lastPosition = traveler.Position;
             triggerType = TriggerType.Distance;            
@@ -121,7 +121,7 @@ namespace SkyDiveGame
                 case TriggerType.Timer:
                     // The time is in milliseconds, taken from the whole milliseconds of the frame
                     // time.
-                    if ((timeElapse -= (int)gameTime.ElapsedGameTime.TotalMilliseconds) <= 0) complete = true;                                            
+                    if ((timeLeft -= (int)gameTime.ElapsedGameTime.TotalMilliseconds) <= 0) complete = true;                                            
                     break;
                 case TriggerType.Distance:
                     Vector2 position = traveler.Position;
@@ -129,7 +129,7 @@ namespace SkyDiveGame
                     // Each frame subtracts the distance from the previous frame's position.
                     Vector2.Distance(ref lastPosition, ref position, out result);
                     lastPosition = position;
-                    if ((distanceTraveled -= result) <= 0) complete = true;                    
+                    if ((distanceLeft -= result) <= 0) complete = true;                    
                     break;
                 case TriggerType.WaypointCircle:
                     position = traveler.Position;
@@ -195,7 +195,7 @@ namespace SkyDiveGame
         /// </summary>
         public void AddTimeElapse(float time)
         {
-            timeElapse += time;
+            timeLeft += time;
         }
 
         public bool Complete { get { return complete; } }

@@ -83,15 +83,15 @@ namespace SkyDiveGame
                 }
                 else //its an item
                 {
-                    Item it = (Item)item;
+                    Item newItem = (Item)item;
                     // Extra ammo is only kept as an item when there is no gun. With a gun, it is
                     // used up straight away as three clips.
-                    if (it.ItemID == ItemId.extraAmmo && load.Count > 0 && load[0].CarryType == CarryType.Firearm)
+                    if (newItem.ItemID == ItemId.extraAmmo && load.Count > 0 && load[0].CarryType == CarryType.Firearm)
                     {
                         //restock the weapon
-                        Gun g = (Gun)load[0];
+                        Gun gun = (Gun)load[0];
 
-                        g.Ammo += 3 * g.ClipCapacity;
+                        gun.Ammo += 3 * gun.ClipCapacity;
                     }
                     else
                     {
