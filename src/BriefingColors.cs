@@ -17,7 +17,7 @@ namespace SkyDiveGame
 
         static Byte r = 150, g = 50, b = 255;
 
-        static Color custom = new Color(r, g, b, (byte)255);
+        static Color custom = new Color(r, g, b);
 
         /// <summary>
         /// Alternating entries give even message types the custom purple and odd types GhostWhite;
